@@ -4,5 +4,4 @@ namespace CygnusAddIn {
     /// Members take implicit values 0 to 2, so reordering them changes those values.
     /// </summary>
     public enum AboutEnum { Administrator, Console, Directory }
-	public delegate void AppointmentEvent(Outlook.AppointmentItem item);
 }

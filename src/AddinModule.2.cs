@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using AddinExpress.MSO;
 using TorvoTix.UdpEvent;
+using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace CygnusAddIn
 {

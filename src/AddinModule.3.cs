@@ -564,8 +564,8 @@ namespace CygnusAddIn
             if (!m_is2007)
             {
                 // Before 2007, this context menu is hidden and bound to no item types.
-                adxCMCaltetix.Visible = false;
-                adxCMCaltetix.OlExplorerItemTypes = default(ADXOlExplorerItemTypes);
+                adxCMNec.Visible = false;
+                adxCMNec.OlExplorerItemTypes = default(ADXOlExplorerItemTypes);
             }
             // From 2010 on, the legacy command bar controls are hidden and removed, and startup
             // ends here.
@@ -575,12 +575,12 @@ namespace CygnusAddIn
                 adxBtnMainConf.Visible = false;
                 adxBtnMainTransfer.Visible = false;
                 adxBtnMainDial.Visible = false;
-                adxBtnMainCaltetix.Visible = false;
+                adxBtnMainNec.Visible = false;
                 adxCmdBarCygnus.Visible = false;
                 adxCmdBarTools.Visible = false;
                 adxBtnConfig.Visible = false;
                 adxOlExplorerStandard.Visible = false;
-                adxOlExplorerStandard.Controls.Remove(adxBtnMainCaltetix);
+                adxOlExplorerStandard.Controls.Remove(adxBtnMainNec);
                 adxCmdBarTools.Controls.Remove(adxCmdBarCygnus);
                 adxCmdBarTools.Controls.Remove(adxBtnConfig);
                 adxBtnConfig.Enabled = false;
@@ -638,7 +638,7 @@ namespace CygnusAddIn
                         adxBtnPops.ControlTag,
                         0,            // position     
                         false,
-                        adxBtnPops_Click
+                        new ADXClick_EventHandler(adxBtnPops_Click)
                         ) != null)
                     {
                         // result becomes true only when AddControl returned a control.
@@ -656,7 +656,7 @@ namespace CygnusAddIn
                         adxBtnConfig.ControlTag,
                         0,            // position     
                         false,
-                        adxBtnPops_Click
+                        new ADXClick_EventHandler(adxBtnPops_Click)
                         ) != null)
                     {
                         result = true;
@@ -758,7 +758,7 @@ namespace CygnusAddIn
                 // caption.
                 if (CurrentPbx >= RPApi.PbxType.SL1100)
                 {
-                    adxRGCaltetix.Caption = Constants.Strings.GetString("ToolbarTitle_SL1100");
+                    adxRGNec.Caption = Constants.Strings.GetString("ToolbarTitle_SL1100");
                 }
 
                 // disable custom Tools menus for newer Outlooks

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using AddinExpress.MSO;
-using CommonObjects;
-using PresenceObjects;
 
 namespace CygnusAddIn
 {

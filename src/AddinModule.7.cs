@@ -78,7 +78,7 @@ namespace CygnusAddIn
                         dlg.SetTrialExpired(true);
                         dlg.SetStatus(Strings.GetString("OutlookTrialExpired"));
                     }
-                    else if (m_status == StatusCodes.Ok)
+                    else if (m_status == StatusCodes.Online)
                     {
                         dlg.SetStatus(Strings.GetString("OutlookOnLine"));
                     }
@@ -999,6 +999,17 @@ namespace CygnusAddIn
             {
                 Log("CommandBars Update Error: " + e.Message);
             }
+        }
+
+        /// <summary>
+        /// Adds the Dial, Transfer and Conference entries of the selected contact to the context
+        /// bar: DoCommandBarsUpdate builds them on the explorer's "Context Menu" bar (the one
+        /// passed here) and LoadCM fills in the contact's numbers.
+        /// </summary>
+        internal void AddContextMenu(Office.CommandBar bar)
+        {
+            DoCommandBarsUpdate();
+            LoadCM();
         }
 
         /// <summary>

@@ -355,7 +355,7 @@ namespace CygnusAddIn
                 // the slots it does not fill.
                 for (int i = 0; i < 10; i++)
                 {
-                  btn = AddControl(cmDial, typeof(ADXCommandBarButton), "Dial " + i.ToString(), "Dial" + i.ToString(), 0, false, DoClick) as ADXCommandBarButton;
+                  btn = AddControl(cmDial, typeof(ADXCommandBarButton), "Dial " + i.ToString(), "Dial" + i.ToString(), 0, false, new ADXClick_EventHandler(DoClick)) as ADXCommandBarButton;
                   btn.FaceID = CALL_CONTACT_ID;
                   btn.Style = ADXMsoButtonStyle.msoButtonIconAndCaption;
                 }
@@ -367,21 +367,21 @@ namespace CygnusAddIn
                 pupBlind = AddControl(cmTransfer, typeof(ADXCommandBarPopup), Strings.GetString("Blind"), "BlindPopup", 0, false, null) as ADXCommandBarPopup;
                 for (int i = 0; i < 10; i++)
                 {
-                  btn = AddControl(pupBlind, typeof(ADXCommandBarButton), BLIND_PREFIX + i.ToString(), BLIND_PREFIX + i.ToString(), 0, false, DoClick) as ADXCommandBarButton;
+                  btn = AddControl(pupBlind, typeof(ADXCommandBarButton), BLIND_PREFIX + i.ToString(), BLIND_PREFIX + i.ToString(), 0, false, new ADXClick_EventHandler(DoClick)) as ADXCommandBarButton;
                   btn.FaceID = CALL_CONTACT_ID;
                   btn.Style = ADXMsoButtonStyle.msoButtonIconAndCaption;
                 }
                 pupSupervised = AddControl(cmTransfer, typeof(ADXCommandBarPopup), Strings.GetString("Supervised"), "SupervisedPopup", 0, false, null) as ADXCommandBarPopup;
                 for (int i = 0; i < 10; i++)
                 {
-                  btn = AddControl(pupSupervised, typeof(ADXCommandBarButton), TRANSFER_PREFIX + i.ToString(), TRANSFER_PREFIX + i.ToString(), 0, false, DoClick) as ADXCommandBarButton;
+                  btn = AddControl(pupSupervised, typeof(ADXCommandBarButton), TRANSFER_PREFIX + i.ToString(), TRANSFER_PREFIX + i.ToString(), 0, false, new ADXClick_EventHandler(DoClick)) as ADXCommandBarButton;
                   btn.FaceID = CALL_CONTACT_ID;
                   btn.Style = ADXMsoButtonStyle.msoButtonIconAndCaption;
                 }
-                btn = AddControl(cmTransfer, typeof(ADXCommandBarButton), Strings.GetString("Blind"), "BlindButton", 0, false, DoClick) as ADXCommandBarButton;
+                btn = AddControl(cmTransfer, typeof(ADXCommandBarButton), Strings.GetString("Blind"), "BlindButton", 0, false, new ADXClick_EventHandler(DoClick)) as ADXCommandBarButton;
                 btn.Style = ADXMsoButtonStyle.msoButtonIconAndCaption;
                 btn.FaceID = CALL_CONTACT_ID;
-                btn = AddControl(cmTransfer, typeof(ADXCommandBarButton), Strings.GetString("Supervised"), "SupervisedButton", 0, false, DoClick) as ADXCommandBarButton;
+                btn = AddControl(cmTransfer, typeof(ADXCommandBarButton), Strings.GetString("Supervised"), "SupervisedButton", 0, false, new ADXClick_EventHandler(DoClick)) as ADXCommandBarButton;
                 btn.FaceID = CALL_CONTACT_ID;
                 btn.Style = ADXMsoButtonStyle.msoButtonIconAndCaption;
 
@@ -390,7 +390,7 @@ namespace CygnusAddIn
                 cmConf = AddControl(m_menu, typeof(ADXCommandBarPopup), Strings.GetString("OutlookConference"), "Conference", idx, false, null) as ADXCommandBarPopup;
                 for (int i = 0; i < 10; i++)
                 {
-                  btn = AddControl(cmConf, typeof(ADXCommandBarButton), CONF_PREFIX + i.ToString(), CONF_PREFIX + i.ToString(), 0, false, DoClick) as ADXCommandBarButton;
+                  btn = AddControl(cmConf, typeof(ADXCommandBarButton), CONF_PREFIX + i.ToString(), CONF_PREFIX + i.ToString(), 0, false, new ADXClick_EventHandler(DoClick)) as ADXCommandBarButton;
                   btn.FaceID = CALL_CONTACT_ID;
                   btn.Style = ADXMsoButtonStyle.msoButtonIconAndCaption;
                 }
@@ -400,7 +400,7 @@ namespace CygnusAddIn
                 if (HasRemote)
                 {
                   Log("DoCommandBarsUpdate: Add btnSpeedDial");
-                  AddControl(m_menu, typeof(ADXCommandBarButton), Strings.GetString("OutlookSpeedDial"), "SpeedDial", idx, false, DoSpeedClick);
+                  AddControl(m_menu, typeof(ADXCommandBarButton), Strings.GetString("OutlookSpeedDial"), "SpeedDial", idx, false, new ADXClick_EventHandler(DoSpeedClick));
                 }
               }
               catch (Exception x)

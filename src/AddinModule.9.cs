@@ -13,6 +13,7 @@ namespace CygnusAddIn {
     using AddinExpress.MSO;
     using global::Constants;
     using RPApi;
+    using Outlook = Microsoft.Office.Interop.Outlook;
 	public partial class AddinModule : ADXAddinModule {
 		#region Private methods
 		/// <summary>

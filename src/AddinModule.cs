@@ -439,10 +439,10 @@ namespace CygnusAddIn
 					this.currentAppt = appt;
 					// Subject is read only after currentAppt is assigned, so an exception raised
 					// while reading it still leaves the new appointment current.
-					this.Log("ItemLoad set current appointment to " + appt.Subject);
+					Log("ItemLoad set current appointment to " + appt.Subject);
 				}
 			}
-			catch (System.Exception e) { this.Log("AddInModule.ItemLoad Error: " + e.Message); }
+			catch (System.Exception e) { Log("AddInModule.ItemLoad Error: " + e.Message); }
 		}
 
 		/// <summary>
@@ -453,9 +453,9 @@ namespace CygnusAddIn
 		{
 			try
 			{
-				this.Log("ExplorerClose Event");
+				Log("ExplorerClose Event");
 				Outlook.Explorers el = this.OutlookApp.Explorers;
-				this.Log("Explorer Count = " + el.Count);
+				Log("Explorer Count = " + el.Count);
 				// The count is captured before the Explorers collection is released, because the
 				// collection cannot be used after ReleaseObject.
 				bool uninit = el.Count == 0;
@@ -468,16 +468,16 @@ namespace CygnusAddIn
 				ReleaseObject(el);
 				if (uninit)
 				{
-					this.Log("ExplorerClose:  Call UninitHandler");
+					Log("ExplorerClose:  Call UninitHandler");
 					this.UninitHandler(false);
 				}
 			}
-			catch (System.Exception e) { this.Log("ExplorerClose Error: " + e.Message); }
+			catch (System.Exception e) { Log("ExplorerClose Error: " + e.Message); }
 		}
 
 		private void adxOutlookEvents_ViewContextMenuDisplay(object sender, object commandBar, object target)
 		{
-			this.Log("View menu displayed");
+			Log("View menu displayed");
 		}
 
 		private void adxOutlookEvents_ShortcutContextMenuDisplay(object sender, object commandBar, object target)

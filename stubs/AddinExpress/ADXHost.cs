@@ -1,0 +1,121 @@
+// Stands in for what Outlook and the Add-in Express framework do to an add-in module (the host side; plain):
+// a main (STA) thread with a message loop that creates, initialises, clicks and shuts down the module.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Outlook = Microsoft.Office.Interop.Outlook;
+
+namespace AddinExpress.MSO
+{
+    public class ADXHost
+    {
+        readonly Thread thread;
+        Control window;
+        Outlook.Application app;
+
+        /// <summary>Starts the host main thread and its message loop.</summary>
+        public ADXHost()
+        {
+            var ready = new ManualResetEvent(false);
+            thread = new Thread(() =>
+            {
+                // Outlook survives an add-in's unhandled exception; it is written to stderr here.
+                Application.ThreadException += (s, e) => Console.Error.WriteLine(e.Exception);
+                window = new Control();
+                IntPtr handle = window.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+        }
+
+        public Thread MainThread => thread;
+        public ADXAddinModule Module { get; private set; }
+
+        /// <summary>Runs the action on the main thread and waits for it; its exception is rethrown here.</summary>
+        public void Invoke(Action action) { Invoke<object>(() => { action(); return null; }); }
+
+        public T Invoke<T>(Func<T> func)
+        {
+            try { return (T)window.Invoke(func); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+
+        public ADXAddinModule Start(Type moduleType, Outlook.Application outlook, string hostVersion = null)
+        {
+            return Start(() => (ADXAddinModule)Activator.CreateInstance(moduleType), outlook, hostVersion);
+        }
+
+        /// <summary>On the main thread: creates the module, hands it Outlook and its version (default: outlook.Version),
+        /// connects its ADXOutlookAppEvents, raises AddinInitialize, Outlook's Startup and the first ExplorerActivate.</summary>
+        public ADXAddinModule Start(Func<ADXAddinModule> factory, Outlook.Application outlook, string hostVersion = null)
+        {
+            app = outlook;
+            Invoke(() =>
+            {
+                if (hostVersion != null) app.Version = hostVersion;
+                Module = factory();
+                Module.HostApplication = app;
+                Module.HostVersion = app.Version;
+                Module.MessageWindow = window;
+                foreach (var events in Module.GetContainer().Components.OfType<ADXOutlookAppEvents>())
+                    events.ConnectTo(app);
+                Module.RaiseAddinInitialize();
+                app.Start();
+                app.ActiveExplorer()?.Activate();
+            });
+            return Module;
+        }
+
+        /// <summary>Clicks the command-bar or ribbon button held in the module's field of that name, on the main
+        /// thread; waits for the handler unless wait is false (e.g. when it opens a modal dialog).</summary>
+        public void Click(string controlName, bool wait = true)
+        {
+            Action click = Invoke(() =>
+            {
+                object c = Module.GetType().GetField(controlName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(Module);
+                if (c is ADXCommandBarButton b && b.Enabled && b.Visible) return (Action)b.PerformClick;
+                if (c is ADXRibbonButton r && r.Enabled && r.Visible) return (Action)r.PerformClick;
+                throw new InvalidOperationException(controlName + " is not an enabled, visible button of the module");
+            });
+            if (wait) Invoke(click);
+            else window.BeginInvoke(click);
+        }
+
+        /// <summary>The module's command-bar and ribbon controls (its fields), with their state.</summary>
+        public List<(string Name, string Caption, bool Enabled, bool Visible)> Controls()
+        {
+            return Invoke(() =>
+            {
+                var list = new List<(string, string, bool, bool)>();
+                foreach (var f in Module.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    object v = f.GetValue(Module);
+                    if (v is ADXCommandBarControl c) list.Add((f.Name, c.Caption, c.Enabled, c.Visible));
+                    if (v is ADXRibbonCustomControl r) list.Add((f.Name, r.Caption, r.Enabled, r.Visible));
+                }
+                return list;
+            });
+        }
+
+        /// <summary>Outlook quits: Quit, AddinBeginShutdown, the module is disposed, the main thread ends.</summary>
+        public void Shutdown()
+        {
+            Invoke(() =>
+            {
+                app.Quit();
+                Module.RaiseAddinBeginShutdown();
+                Module.Dispose();
+                Application.ExitThread();
+            });
+            thread.Join();
+        }
+    }
+}
