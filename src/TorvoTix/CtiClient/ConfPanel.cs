@@ -36,7 +36,7 @@ namespace TorvoTix.CtiClient
 		private System.ComponentModel.Container components;
 		private CygnusAddIn.AddInClient m_owner;
 		private System.Windows.Forms.ComboBox txtDest;
-		private System.Windows.Forms.Panel panel1;
+		protected System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.Button btnCancel;
 		private System.Windows.Forms.Button btnOK;
 		private System.Windows.Forms.PictureBox picConf;
@@ -155,7 +155,7 @@ namespace TorvoTix.CtiClient
 		}
 
 		/// <summary>
-		/// StopConference runs only in the second leg. m_pending stays set here; EnablePanel clears
+		/// StopSecondLeg (StopConference here) runs only in the second leg. m_pending stays set here; EnablePanel clears
 		/// it.
 		/// </summary>
 		private void btnCancel_Click(object sender, System.EventArgs e)
@@ -166,11 +166,16 @@ namespace TorvoTix.CtiClient
 			{
 				if (m_pending)
 				{
-					m_owner.StopConference();
+					StopSecondLeg();
 				}
 				m_owner.DisableDestination();
 			}
 
+		}
+
+		protected virtual void StopSecondLeg()
+		{
+			m_owner.StopConference();
 		}
 
 		/// <summary>
