@@ -35,7 +35,7 @@ namespace CygnusAddIn
                 string s = a.CodeBase;
                 if (!String.IsNullOrEmpty(s) && s.StartsWith("file:") && s.Length > 8)
                 {
-                    s = s.Substring(8);
+                    s = new Uri(s).LocalPath;
                 }
 
                 // grab the version

@@ -775,7 +775,7 @@ namespace CygnusAddIn
 				try
 				{
 					doConn = true;
-					if (m_status != StatusCodes.Offline)
+					if (m_status != StatusCodes.Online)
 					{
 						doConn = false;
 					}
@@ -785,7 +785,7 @@ namespace CygnusAddIn
 						doConn = false;
 						m_status = StatusCodes.Offline;
 					}
-					// doConn is true only when the status is Offline and the client exists, has
+					// doConn is true only when the status is Online and the client exists, has
 					// call control, and is either active or on shared services. Because of that,
 					// m_client is never null when Shutdown is called below.
 					if (!doConn && mySettings.CtiEnabled)

@@ -11,6 +11,13 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace AddinExpress.MSO
 {
+    /// <summary>The host's hidden main window. As the loop's main form it takes the quit (ExitThread): under Mono,
+    /// a loop without one gets its quit posted to the first loop the process ran, so a second host never ended.</summary>
+    class HiddenForm : Form
+    {
+        protected override void SetVisibleCore(bool value) { base.SetVisibleCore(false); }
+    }
+
     public class ADXHost
     {
         readonly Thread thread;
@@ -25,10 +32,10 @@ namespace AddinExpress.MSO
             {
                 // Outlook survives an add-in's unhandled exception; it is written to stderr here.
                 Application.ThreadException += (s, e) => Console.Error.WriteLine(e.Exception);
-                window = new Control();
+                window = new HiddenForm();
                 IntPtr handle = window.Handle;
                 ready.Set();
-                Application.Run();
+                Application.Run(new ApplicationContext((Form)window));
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;

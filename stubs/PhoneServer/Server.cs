@@ -234,7 +234,7 @@ namespace PhoneServer
                         if (udps.Contains(u)) continue;
                         return;
                     }
-                    catch (ObjectDisposedException)
+                    catch (Exception)   // closed by Stop: ObjectDisposedException, or under Mono NullReferenceException
                     {
                         return;
                     }
