@@ -15,7 +15,7 @@ namespace HostExample
         const string HELP =
 @"contact <first> <last> [<field>=<number> ...]   add a contact; fields: Business Business2 Home Home2
                                                   Mobile Car Other Primary Assistant, e.g. Mobile=5551234
-appt <subject> [<minutes from now>]               add an appointment
+appt <subject> [<minutes from now>]               new appointment, opened in an inspector (save to keep it)
 select <full name or subject>                     select the item in the explorer (switches folder)
 open                                              open the selected item in an inspector
 save | close | delete                             save, close or delete the current item
@@ -123,9 +123,9 @@ quit";
                 ap.Start = DateTime.Now.AddMinutes(minutes);
                 ap.End = ap.Start.AddMinutes(30);
             }
-            ap.Save();
+            ap.Display();
             current = ap;
-            return string.Format("added appointment {0} {1:t}-{2:t}", ap.Subject, ap.Start, ap.End);
+            return string.Format("opened new appointment {0} {1:t}-{2:t}", ap.Subject, ap.Start, ap.End);
         }
 
         static string Select(string name)

@@ -3899,6 +3899,8 @@ namespace CygnusAddIn
         #region Activity monitoring
         internal void SettingsChanged()
         {
+            // No monitor outside Shared Services, or after Shutdown: OpenDevice makes one with the settings.
+            if (m_actMon == null) return;
             if (this.Settings.MonitorActivity)
             {
                 m_actMon.IdleTimeout = TimeSpan.FromMinutes(this.Settings.ActivityTimeout);

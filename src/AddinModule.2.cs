@@ -662,6 +662,7 @@ namespace CygnusAddIn
                 {
                     // Find the related schedule item
                     PresenceCommon.PresenceScheduleItem si = args.Schedule;
+                    si.ForeignID = item.EntryID;
                     si.StartTime = item.Start;
                     si.ReturnTime = item.End;
                     si.Title = item.Subject;

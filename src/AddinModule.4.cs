@@ -212,7 +212,8 @@ public partial class AddinModule : AddinExpress.MSO.ADXAddinModule {
 					if (items != null) {
 						for (int ix = 0; ix < items.Length; ix++) {
 							if (!String.IsNullOrEmpty (items[ix].ForeignID)) {
-								obj = ns.GetItemFromID (items[ix].ForeignID, Type.Missing);
+								try { obj = ns.GetItemFromID (items[ix].ForeignID, Type.Missing); }
+								catch (System.Exception) { obj = null; }
 								if (obj == null) {
 									todelete.Add (items[ix]);
 								}

@@ -329,7 +329,8 @@ namespace CygnusAddIn
                 LogUtil.Log("Show Popup At ({0}, {1}) for {2})",
                     ptPoint.X, ptPoint.Y, item.FullNameAndCompany);
 
-                // Create menu items for each number
+                // Create menu items for each number, offered for the button's action (Tag "1" transfer, "2" conference)
+                bool canAct = Ctrl.Tag == "1" ? m_client.CanTransfer : Ctrl.Tag == "2" ? m_client.CanConference : m_client.CanDial;
                 System.Windows.Forms.ContextMenu contextMenu = new System.Windows.Forms.ContextMenu();
                 System.Windows.Forms.MenuItem menuItem;
                 if (item.PrimaryTelephoneNumber != null && item.PrimaryTelephoneNumber.Length > 0)
@@ -342,7 +343,7 @@ namespace CygnusAddIn
                     menuItem.Tag = DIAL_PREFIX + item.PrimaryTelephoneNumber;
                     // Enabled states are read once, when the menu is built, and do not follow
                     // later call-state changes while it is open.
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
                 if (item.BusinessTelephoneNumber != null && item.BusinessTelephoneNumber.Length > 0)
                 {
@@ -350,7 +351,7 @@ namespace CygnusAddIn
                         Strings.GetString("OutlookBusiness"), item.BusinessTelephoneNumber));
                     menuItem.Click += new EventHandler(this.mnuItem_Click);
                     menuItem.Tag = DIAL_PREFIX + item.BusinessTelephoneNumber;
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
                 if (item.HomeTelephoneNumber != null && item.HomeTelephoneNumber.Length > 0)
                 {
@@ -358,7 +359,7 @@ namespace CygnusAddIn
                         Strings.GetString("OutlookHome"), item.HomeTelephoneNumber));
                     menuItem.Click += new EventHandler(this.mnuItem_Click);
                     menuItem.Tag = DIAL_PREFIX + item.HomeTelephoneNumber;
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
                 if (item.MobileTelephoneNumber != null && item.MobileTelephoneNumber.Length > 0)
                 {
@@ -366,7 +367,7 @@ namespace CygnusAddIn
                         Strings.GetString("OutlookMobile"), item.MobileTelephoneNumber));
                     menuItem.Click += new EventHandler(this.mnuItem_Click);
                     menuItem.Tag = DIAL_PREFIX + item.MobileTelephoneNumber;
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
                 if (item.Business2TelephoneNumber != null && item.Business2TelephoneNumber.Length > 0)
                 {
@@ -374,7 +375,7 @@ namespace CygnusAddIn
                         Strings.GetString("OutlookBusiness2"), item.Business2TelephoneNumber));
                     menuItem.Click += new EventHandler(this.mnuItem_Click);
                     menuItem.Tag = DIAL_PREFIX + item.Business2TelephoneNumber;
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
                 if (item.Home2TelephoneNumber != null && item.Home2TelephoneNumber.Length > 0)
                 {
@@ -382,7 +383,7 @@ namespace CygnusAddIn
                         Strings.GetString("OutlookHome2"), item.Home2TelephoneNumber));
                     menuItem.Click += new EventHandler(this.mnuItem_Click);
                     menuItem.Tag = DIAL_PREFIX + item.Home2TelephoneNumber;
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
                 if (item.CarTelephoneNumber != null && item.CarTelephoneNumber.Length > 0)
                 {
@@ -390,7 +391,7 @@ namespace CygnusAddIn
                         Strings.GetString("OutlookCar"), item.CarTelephoneNumber));
                     menuItem.Click += new EventHandler(this.mnuItem_Click);
                     menuItem.Tag = DIAL_PREFIX + item.CarTelephoneNumber;
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
                 if (item.OtherTelephoneNumber != null && item.OtherTelephoneNumber.Length > 0)
                 {
@@ -398,7 +399,7 @@ namespace CygnusAddIn
                         Strings.GetString("OutlookOther"), item.OtherTelephoneNumber));
                     menuItem.Click += new EventHandler(this.mnuItem_Click);
                     menuItem.Tag = DIAL_PREFIX + item.OtherTelephoneNumber;
-                    menuItem.Enabled = m_client.CanDial;
+                    menuItem.Enabled = canAct;
                 }
 
                 /// Separator

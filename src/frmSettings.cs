@@ -384,6 +384,7 @@ namespace CygnusAddIn
 			// The folder button lives inside the pop page, so it can only be wired after that page
 			// exists.
 			ctlPops.FolderButton.Click += FolderButton_Click;
+			ctlGeneral.Reinitialize.Click += (s, e) => m_reinit = true;
 			System.Globalization.CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentUICulture;
 			LogUtil.Log("CygnusAddIn.frmSettings: Localize to culture {0} with CurrentUICulture = {1}", Constants.Strings.DefaultCulture, ci);
 			// At this point only the General page is in the form's control tree.

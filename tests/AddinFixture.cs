@@ -1,14 +1,19 @@
-// The tests' shared host: the phone-system stand-in in-process, the Outlook stand-in with a few contacts, and
-// the add-in (AddinModule) started through ADXHost as the example starts it. No tests of its own.
+// The tests' shared host: the phone-system stand-in in-process (or as its own process), the Outlook stand-in with
+// a few contacts, and the add-in (AddinModule) started through ADXHost as the example starts it. No tests of its own.
 // One server on fixed ports: tests never run in parallel, and every `dotnet test` run in this tree goes through
 //   flock /tmp/cygnus-tests.lock xvfb-run -a dotnet test ...
 // so that runs of several developers in the same tree wait for each other.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Threading;
 using System.Xml.Serialization;
 using AddinExpress.MSO;
+using Microsoft.Win32;
 using CygnusAddIn;
 using Microsoft.Office.Interop.Outlook;
 using PhoneServer;
@@ -31,8 +36,12 @@ namespace CygnusAddIn.Tests
         public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         public static readonly string WorkPath, CommonPath;
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        const string PHONE_KEY = @"Software\TorvoTix\CtiPhone";
 
+        /// <summary>The in-process server; null in phone-application mode.</summary>
         public Server Server { get; }
+        /// <summary>Phone-application mode: ZalraTix.exe as its own process (the add-in looks for it by name).</summary>
+        public Process App { get; }
         public Application Outlook { get; }
         public ContactItem[] Contacts { get; }
         public ADXHost Host { get; }
@@ -52,16 +61,32 @@ namespace CygnusAddIn.Tests
 
         /// <param name="settings">changes to the sample UcSettings.xml before the start</param>
         /// <param name="waitOnline">wait (20 s at most) until the add-in is Online</param>
-        protected AddinFixture(string version, Action<UcSettings> settings = null, bool waitOnline = true)
+        /// <param name="phoneApp">phone-application mode (UseSharedServices false): the server runs as the process App</param>
+        protected AddinFixture(string version, Action<UcSettings> settings = null, bool waitOnline = true, bool phoneApp = false)
         {
-            Server = new Server();
-            Server.Start(Path.Combine(Bin, "PhoneServer.xml"));
+            if (phoneApp)
+            {
+                // registered as the phone application's installer does: the add-in runs from a shadow copy here
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(PHONE_KEY))
+                    rk.SetValue("Exe", Path.Combine(Bin, "ZalraTix.exe"));
+                // as a shell's child: Mono reports a child of its own under another name than "ZalraTix"
+                App = Process.Start(new ProcessStartInfo("bash", "-c 'mono ZalraTix.exe; exit'")
+                    { WorkingDirectory = Bin, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+                while (!App.StandardOutput.ReadLine().StartsWith("ZalraTix stand-in")) { }
+                App.StandardOutput.ReadLine();   // its commands
+            }
+            else
+            {
+                Server = new Server();
+                Server.Start(Path.Combine(Bin, "PhoneServer.xml"));
+            }
             try
             {
                 if (Directory.Exists(WorkPath))
                     Directory.Delete(WorkPath, true);
                 Directory.CreateDirectory(WorkPath);
                 UcSettings s = ReadSettings(Path.Combine(Bin, "SampleUcSettings.xml"));
+                s.UseSharedServices = !phoneApp;
                 settings?.Invoke(s);
                 using (StreamWriter w = File.CreateText(Path.Combine(WorkPath, "UcSettings.xml")))
                     new XmlSerializer(typeof(UcSettings)).Serialize(w, s);
@@ -84,9 +109,19 @@ namespace CygnusAddIn.Tests
             }
         }
 
-        public static AddinFixture Start(string version = DefaultVersion, Action<UcSettings> settings = null, bool waitOnline = true)
+        public static AddinFixture Start(string version = DefaultVersion, Action<UcSettings> settings = null, bool waitOnline = true, bool phoneApp = false)
         {
-            return new AddinFixture(version, settings, waitOnline);
+            return new AddinFixture(version, settings, waitOnline, phoneApp);
+        }
+
+        /// <summary>A console command to App (e.g. "speed"); its answer up to the "(end of ...)" line.</summary>
+        public List<string> AppCommand(string command)
+        {
+            App.StandardInput.WriteLine(command);
+            var lines = new List<string>();
+            for (string l = App.StandardOutput.ReadLine(); l != null && !l.StartsWith("(end of"); l = App.StandardOutput.ReadLine())
+                lines.Add(l);
+            return lines;
         }
 
         ContactItem AddContact(string first, string last, string business, string mobile)
@@ -176,7 +211,21 @@ namespace CygnusAddIn.Tests
             }
             finally
             {
-                Server.Stop();
+                if (App != null)
+                {
+                    App.StandardInput.WriteLine("quit");
+                    App.WaitForExit();
+                    using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(PHONE_KEY))
+                        rk.DeleteValue("Exe", false);
+                    // Mono keeps the add-in's proxy of the server's CtiManager under the URI an in-process server
+                    // publishes next (and it stays reachable): forget it, as the end of Outlook's process would
+                    var uris = (Hashtable)typeof(RemotingServices).GetField("uri_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                    lock (uris)
+                        foreach (string uri in new[] { "CtiManager", "RmtMgr", "PresenceService" })
+                            uris.Remove(uri);
+                }
+                else
+                    Server.Stop();
             }
         }
     }

@@ -81,13 +81,13 @@ namespace AddinExpress.MSO
             return Module;
         }
 
-        /// <summary>Clicks the command-bar or ribbon button held in the module's field of that name, on the main
+        /// <summary>Clicks the module's command-bar or ribbon button of that name (see Controls), on the main
         /// thread; waits for the handler unless wait is false (e.g. when it opens a modal dialog).</summary>
         public void Click(string controlName, bool wait = true)
         {
             Action click = Invoke(() =>
             {
-                object c = Module.GetType().GetField(controlName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(Module);
+                object c = Named().FirstOrDefault(n => n.Name == controlName).Control;
                 if (c is ADXCommandBarButton b && b.Enabled && b.Visible) return (Action)b.PerformClick;
                 if (c is ADXRibbonButton r && r.Enabled && r.Visible) return (Action)r.PerformClick;
                 throw new InvalidOperationException(controlName + " is not an enabled, visible button of the module");
@@ -96,20 +96,29 @@ namespace AddinExpress.MSO
             else window.BeginInvoke(click);
         }
 
-        /// <summary>The module's command-bar and ribbon controls (its fields), with their state.</summary>
+        /// <summary>The module's command-bar and ribbon controls with their state: those held in its fields, then
+        /// those it added at run time to its command bars, named by their ControlTag.</summary>
         public List<(string Name, string Caption, bool Enabled, bool Visible)> Controls()
         {
-            return Invoke(() =>
-            {
-                var list = new List<(string, string, bool, bool)>();
-                foreach (var f in Module.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    object v = f.GetValue(Module);
-                    if (v is ADXCommandBarControl c) list.Add((f.Name, c.Caption, c.Enabled, c.Visible));
-                    if (v is ADXRibbonCustomControl r) list.Add((f.Name, r.Caption, r.Enabled, r.Visible));
-                }
-                return list;
-            });
+            return Invoke(() => Named().Select(n => n.Control is ADXCommandBarControl c ? (n.Name, c.Caption, c.Enabled, c.Visible)
+                : n.Control is ADXRibbonCustomControl r ? (n.Name, r.Caption, r.Enabled, r.Visible) : default).ToList());
+        }
+
+        List<(string Name, object Control)> Named()
+        {
+            var fields = Module.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Select(f => (f.Name, Control: f.GetValue(Module))).ToList();
+            var list = fields.Where(f => f.Control is ADXCommandBarControl || f.Control is ADXRibbonCustomControl).ToList();
+            var seen = new HashSet<object>(list.Select(f => f.Control));
+            foreach (ADXCommandBar bar in fields.Select(f => f.Control).OfType<ADXCommandBar>())
+                foreach (ADXCommandBarControl c in Descendants(bar.Controls))
+                    if (seen.Add(c)) list.Add((c.ControlTag, c));
+            return list;
+        }
+
+        static IEnumerable<ADXCommandBarControl> Descendants(ADXBaseControlCollection controls)
+        {
+            return controls.SelectMany(c => new[] { c }.Concat(c is ADXCommandBarPopup p ? Descendants(p.Controls) : Enumerable.Empty<ADXCommandBarControl>()));
         }
 
         /// <summary>Outlook quits: Quit, AddinBeginShutdown, the module is disposed, the main thread ends.</summary>

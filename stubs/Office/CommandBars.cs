@@ -80,7 +80,7 @@ namespace Microsoft.Office.Core
         internal CommandBarControls owner;
 
         public MsoControlType Type { get { return this is CommandBarPopup ? MsoControlType.msoControlPopup : MsoControlType.msoControlButton; } }
-        public int Id { get; } = 1;
+        public int Id { get; internal set; } = 1;
         public string Caption { get; set; }
         public string Tag { get; set; }
         public bool Visible { get; set; } = true;

@@ -53,6 +53,13 @@ namespace Microsoft.Office.Interop.Outlook
             this.app = app;
             this.folder = folder;
             CommandBars = new CommandBars("Standard", "Tools", "Context Menu");
+            // Outlook's own entries of the item context menu, "Call Contact" (control id 568) among them
+            CommandBarControls menu = CommandBars["Context Menu"].Controls;
+            menu.Add(MsoControlType.msoControlButton).Caption = "Open";
+            CommandBarControl call = menu.Add(MsoControlType.msoControlPopup);
+            call.Caption = "Call Contact";
+            call.Id = 568;
+            menu.Add(MsoControlType.msoControlButton).Caption = "Delete";
         }
 
         event OutlookEventHandler ExplorerEvents_10_Event.Activate { add { activate += value; } remove { activate -= value; } }

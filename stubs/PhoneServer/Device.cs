@@ -174,11 +174,17 @@ namespace PhoneServer
             Request(() => Hang(MyLegs.Find(l => l.Handle == callHandle)));
         }
 
+        /// <summary>A consultation that ends is reported to the held call (a held conference re-reports its legs).</summary>
         private Leg Hang(Leg l)
         {
             if (l != null)
             {
                 m.Drop(l);
+                Leg a = Held;
+                if (l.Consult && a != null)
+                {
+                    m.Update(a, a.State);
+                }
             }
             return l;
         }
@@ -188,9 +194,18 @@ namespace PhoneServer
             Request(() => Move(callHandle, CallStates.Connected, CallStates.Holding));
         }
 
+        /// <summary>Taking back a held call ends the consultation the device has going (reconnect).</summary>
         public override void unhold(int callHandle)
         {
-            Request(() => Move(callHandle, CallStates.Holding, CallStates.Connected));
+            Request(() =>
+            {
+                Leg c = Consult;
+                if (c != null && c.State != CallStates.Holding && MyLegs.Exists(l => l.Handle == callHandle && l.State == CallStates.Holding))
+                {
+                    Hang(c);
+                }
+                return Move(callHandle, CallStates.Holding, CallStates.Connected);
+            });
         }
 
         private Leg Move(int callHandle, CallStates from, CallStates to)

@@ -2,6 +2,7 @@
 // and answers PresenceClient (well-known remoting object "PresenceService" on the Shared Services channel).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PresenceCommon;
 
 namespace PhoneServer
@@ -38,6 +39,25 @@ namespace PhoneServer
             PresenceContactItem c;
             if (userId == null || !users.TryGetValue(userId, out c)) throw new ArgumentException("No presence user " + userId);
             return c;
+        }
+
+        /// <summary>One line per entry: "current" or "scheduled", status, times, title, call handling, ForeignID.</summary>
+        internal string[] Describe(string userId)
+        {
+            lock (users)
+            {
+                PresenceContactItem c = User(userId);
+                List<string> res = new List<string>();
+                foreach (PresenceScheduleItem i in new[] { c.CurrentDetails }.Concat(c.FutureEvents.Cast<PresenceScheduleItem>()))
+                {
+                    if (i != null)
+                    {
+                        res.Add(string.Format("{0} {1} {2:yyyy-MM-dd HH:mm}-{3:HH:mm} \"{4}\" {5} {6} id {7}", i == c.CurrentDetails ? "current" : "scheduled",
+                            i.Status, i.StartTime, i.ReturnTime, i.Title, new[] { "", "forward to", "do not disturb" }[(int)i.ForwardMode], i.ContactMethod, i.ForeignID));
+                    }
+                }
+                return res.ToArray();
+            }
         }
 
         public PresenceContactItem[] GetContacts()

@@ -16,7 +16,7 @@ namespace PhoneServer
     {
         /// <summary>Serve without reading console commands.</summary>
         private const string NO_CONSOLE = "--no-console";
-        private const string HELP = "ring <ext> <number> [name] | answer <party> | hangup <party> | calls | speed | status <user> Active|Away|Disconnected | quit";
+        private const string HELP = "ring <ext> <number> [name] | answer <party> | hangup <party> | calls | speed | status <user> Active|Away|Disconnected | presence <user> | quit";
 
         private static void Main(string[] args)
         {
@@ -66,6 +66,10 @@ namespace PhoneServer
                 else if (cmd == "speed")
                 {
                     Console.WriteLine(string.Join(Environment.NewLine, server.ListSpeedDials()) + Environment.NewLine + "(end of speed dials)");
+                }
+                else if (cmd == "presence" && w.Length == 2)
+                {
+                    Console.WriteLine(string.Join(Environment.NewLine, server.ListPresence(w[1])) + Environment.NewLine + "(end of presence)");
                 }
                 else if (cmd == "status" && w.Length == 3 && Enum.IsDefined(typeof(UcClientStates), w[2]))
                 {

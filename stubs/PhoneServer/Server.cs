@@ -72,6 +72,7 @@ namespace PhoneServer
         public ServerConfig Config { get; private set; }
         internal CtiManager Manager { get; private set; }
         internal PhoneApp App { get; private set; }
+        internal PresenceService Presence { get; private set; }
 
         public void Start(string configPath)
         {
@@ -102,7 +103,8 @@ namespace PhoneServer
         {
             Publish(Manager, "CtiManager");
             Publish(App, "RmtMgr");
-            Publish(new PresenceService(Config), "PresenceService");
+            Presence = new PresenceService(Config);
+            Publish(Presence, "PresenceService");
         }
 
         private void Publish(MarshalByRefObject obj, string uri)
@@ -177,6 +179,18 @@ namespace PhoneServer
         {
             UserConfig u = Config.Users.Find(x => string.Equals(x.Name, user, StringComparison.OrdinalIgnoreCase));
             return u == null ? "unknown user " + user : Manager.SetClientState(u.Extension, state, DateTime.Now);
+        }
+
+        /// <summary>The user's UC state, then its current and scheduled presence entries.</summary>
+        public string[] ListPresence(string user)
+        {
+            UserConfig u = Config.Users.Find(x => string.Equals(x.Name, user, StringComparison.OrdinalIgnoreCase));
+            if (u == null)
+            {
+                return new[] { "unknown user " + user };
+            }
+            return new[] { u.Name + " " + u.Extension + " " + Manager.Devices.Find(d => d.Number == u.Extension).UcState }
+                .Concat(Presence.Describe(u.Name)).ToArray();
         }
 
         internal static object LongLease(object lease)
