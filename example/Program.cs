@@ -18,7 +18,8 @@ namespace HostExample
 appt <subject> [<minutes from now>]               new appointment, opened in an inspector (save to keep it)
 select <full name or subject>                     select the item in the explorer (switches folder)
 open                                              open the selected item in an inspector
-save | close | delete                             save, close or delete the current item
+save | close                                      save or close the item in front (the open window's)
+delete                                            delete the current item
 menu                                              right-click: show the item context menu
 controls [<text>]                                 list the controls (name, caption, enabled, visible)
 click <control name>                              click a control
@@ -73,9 +74,9 @@ quit";
                 case "open":
                     return host.Invoke(() => { Selected().Display(); return "opened " + Name(current); });
                 case "save":
-                    return host.Invoke(() => { Current().Save(); return "saved " + Name(current); });
+                    return host.Invoke(() => { Front().Save(); return "saved " + Name(current); });
                 case "close":
-                    return host.Invoke(() => { Current().Close(); return "closed " + Name(current); });
+                    return host.Invoke(() => { Front().Close(); return "closed " + Name(current); });
                 case "delete":
                     return host.Invoke(() => { string n = Name(Current()); current.Delete(); current = null; return "deleted " + n; });
                 case "menu":
@@ -152,6 +153,15 @@ quit";
             Selection s = outlook.ActiveExplorer().Selection;
             if (s.Count > 0)
                 current = (OutlookItem)s.Item(1);
+            return Current();
+        }
+
+        /// <summary>The item of the window in front: the active inspector's when one is open, else the current item.</summary>
+        static OutlookItem Front()
+        {
+            Inspector i = outlook.ActiveInspector();
+            if (i != null)
+                current = (OutlookItem)i.CurrentItem;
             return Current();
         }
 

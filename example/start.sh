@@ -24,5 +24,6 @@ echo "Phone-system stand-in started (far end: echo 'ring 101 5551234 Bob' >> run
 if [ -n "${DISPLAY:-}" ]; then
     mono "$bin/HostExample.exe" "$@"
 else
-    xvfb-run -a mono "$bin/HostExample.exe" "$@"
+    # -noreset: see README (a display that resets when its last client leaves refuses the next one for a moment)
+    xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" mono "$bin/HostExample.exe" "$@"
 fi

@@ -1,8 +1,7 @@
 // The tests' shared host: the phone-system stand-in in-process (or as its own process), the Outlook stand-in with
 // a few contacts, and the add-in (AddinModule) started through ADXHost as the example starts it. No tests of its own.
-// One server on fixed ports: tests never run in parallel, and every `dotnet test` run in this tree goes through
-//   flock /tmp/cygnus-tests.lock xvfb-run -a dotnet test ...
-// so that runs of several developers in the same tree wait for each other.
+// One server on fixed ports: tests never run in parallel, and no two test runs (nor a run and the README's start)
+// may share a machine's loopback at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -162,6 +161,12 @@ namespace CygnusAddIn.Tests
                 Thread.Sleep(100);
             }
             return true;
+        }
+
+        /// <summary>Waits (10 s at most) until the handler of a click made with Click(name, false) has returned.</summary>
+        public static void Returned(IAsyncResult click)
+        {
+            Assert.True(click.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)), "the click's handler did not return");
         }
 
         /// <summary>The add-in's log so far (AddInLogs in the work folder; the in-process server writes to it too).</summary>

@@ -247,11 +247,11 @@ namespace CygnusAddIn.Tests
                 f.Host.Click(control);
                 return;
             }
-            f.Host.Click(c[0], false);   // the menu is modal
+            IAsyncResult clicked = f.Host.Click(c[0], false);   // the menu is modal
             // a click beside the menu then closes it if the entry was disabled
             Run("xdotool", "mousemove 5 1000 sleep 0.3 search --sync --onlyvisible --name \"Menu PopUp\" mousemove --window %1 20 " + c[1]
                 + " click 1 sleep 0.3 mousemove 5 1000 click 1");
-            f.Host.Invoke(() => { });
+            AddinFixture.Returned(clicked);
         }
 
         /// <summary>Clicks the control and, where it only opens the transfer or conference window, presses Start.</summary>

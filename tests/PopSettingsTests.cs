@@ -99,7 +99,7 @@ namespace CygnusAddIn.Tests
             using (var f = AddinFixture.Start())
             {
                 File.Delete(SettingsFile);
-                f.Host.Click("adxRBSettings", false);
+                IAsyncResult clicked = f.Host.Click("adxRBSettings", false);
                 Form dlg = OpenForm(f, "frmSettings");
                 f.Host.Invoke(() =>
                 {
@@ -127,7 +127,7 @@ namespace CygnusAddIn.Tests
                 int highlightStarts = Count("AddInClient.StartHighlightDial");
                 f.Host.Invoke(() => Ctl<Button>(dlg, "btnOK").PerformClick());
                 Assert.True(AddinFixture.WaitFor(() => File.Exists(SettingsFile), 5), "UcSettings.xml not saved");
-                f.Host.Invoke(() => { });   // past the dialog's modal loop: the click's handler has returned
+                AddinFixture.Returned(clicked);
                 UcSettings s = AddinFixture.ReadSettings(SettingsFile);
                 Assert.True(s.CrmSettings.PopAnswer && s.CrmSettings.PopAllCalls && !s.CrmSettings.PopRinging);
                 Assert.True(s.EnableHighlightDial);
@@ -151,7 +151,7 @@ namespace CygnusAddIn.Tests
                 File.Delete(SettingsFile);
                 foreach (string button in new[] { "btnCancel", "btnOK" })
                 {
-                    f.Host.Click("adxRBSettings", false);
+                    IAsyncResult clicked = f.Host.Click("adxRBSettings", false);
                     Form dlg = OpenForm(f, "frmSettings");
                     f.Host.Invoke(() =>
                     {
@@ -163,7 +163,7 @@ namespace CygnusAddIn.Tests
                     });
                     // saved at once, not by the connection monitor's next pass (15 s)
                     Assert.Equal(button == "btnOK", AddinFixture.WaitFor(() => File.Exists(SettingsFile), 5));
-                    f.Host.Invoke(() => { });   // past the dialog's modal loop: the click's handler has returned
+                    AddinFixture.Returned(clicked);
                     if (button == "btnCancel")
                     {
                         Assert.Equal("jsmith", f.Field<UcSettings>("mySettings").UserName);
@@ -177,6 +177,19 @@ namespace CygnusAddIn.Tests
                 // the connection restarts as mjones (the PBX grants no UC licence, so the extension stays 101)
                 Assert.True(AddinFixture.WaitFor(() => Owners(f, "101").SequenceEqual(new[] { "vm/Outlook/mjones" })), "owners " + string.Join(", ", Owners(f, "101")));
                 Assert.True(AddinFixture.WaitFor(() => f.Status == StatusCodes.Online));
+            }
+        }
+
+        [Fact]
+        public void ToolsMenuEntryOpensTheSettingsBeforeOutlook2010()
+        {
+            using (var f = AddinFixture.Start("12.0"))
+            {
+                // the add-in's own Tools entry, put in place of the designer's under the same tag
+                IAsyncResult clicked = f.Host.Click("cdbf1fb8-95fa-435e-84d9-19e6f71cbda4", false);
+                Form dlg = OpenForm(f, "frmSettings");
+                f.Host.Invoke(() => Ctl<Button>(dlg, "btnCancel").PerformClick());
+                AddinFixture.Returned(clicked);
             }
         }
 
@@ -217,13 +230,13 @@ namespace CygnusAddIn.Tests
         {
             foreach (string button in new[] { "adxRBAbout", "RBtnNec" })
             {
-                f.Host.Click(button, false);
+                IAsyncResult clicked = f.Host.Click(button, false);
                 Form about = SettingsDialogTests.OpenForm(f, "frmAbout");
                 string text = f.Host.Invoke(() => SettingsDialogTests.Ctl<Label>(about, "lblAbout").Text);
                 f.Host.Invoke(() => SettingsDialogTests.Ctl<Button>(about, "btnOK").PerformClick());
                 Assert.Contains("Extension: 101", text);
                 Assert.Contains(typeof(AddinModule).Assembly.GetName().Version.ToString(), text);
-                Assert.True(AddinFixture.WaitFor(() => !f.Host.Invoke(() => about.Visible)));
+                AddinFixture.Returned(clicked);
             }
         }
     }

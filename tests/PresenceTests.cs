@@ -57,7 +57,7 @@ namespace CygnusAddIn.Tests
         static void Edit(AddinFixture f, string control, PresenceStates status, PresenceForwardMode mode = PresenceForwardMode.None,
             string name = "", string number = "", bool ok = true)
         {
-            f.Host.Click(control, false);
+            IAsyncResult clicked = f.Host.Click(control, false);
             PresenceEditor dlg = null;
             Assert.True(AddinFixture.WaitFor(() => (dlg = f.Host.Invoke(() => Editors().FirstOrDefault(e => e.Visible && e.btnOK.IsHandleCreated))) != null, 10),
                 control + " opened no presence editor");
@@ -69,8 +69,7 @@ namespace CygnusAddIn.Tests
                 dlg.txtForwardNumber.Text = number;
                 (ok ? dlg.btnOK : dlg.btnCancel).PerformClick();
             });
-            Assert.True(AddinFixture.WaitFor(() => f.Host.Invoke(() => !Editors().Any()), 10));
-            f.Host.Invoke(() => { });   // the click handler has finished
+            AddinFixture.Returned(clicked);
         }
 
         static System.Collections.Generic.IEnumerable<PresenceEditor> Editors() => Forms.Application.OpenForms.OfType<PresenceEditor>();

@@ -21,26 +21,39 @@ namespace AddinExpress.MSO
     public class ADXHost
     {
         readonly Thread thread;
+        readonly List<IAsyncResult> clicks = new List<IAsyncResult>();
         Control window;
         Outlook.Application app;
 
-        /// <summary>Starts the host main thread and its message loop.</summary>
+        /// <summary>Starts the host main thread and its message loop; throws when the thread can't make its window
+        /// (e.g. no display).</summary>
         public ADXHost()
         {
             var ready = new ManualResetEvent(false);
+            Exception failed = null;
             thread = new Thread(() =>
             {
                 // Outlook survives an add-in's unhandled exception; it is written to stderr here.
                 Application.ThreadException += (s, e) => Console.Error.WriteLine(e.Exception);
-                window = new HiddenForm();
-                IntPtr handle = window.Handle;
+                try
+                {
+                    window = new HiddenForm();
+                    IntPtr handle = window.Handle;
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
                 ready.Set();
-                Application.Run(new ApplicationContext((Form)window));
+                if (failed == null)
+                    Application.Run(new ApplicationContext((Form)window));
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
             ready.WaitOne();
+            if (failed != null)
+                throw new InvalidOperationException("Outlook's main window could not be made", failed);
         }
 
         public Thread MainThread => thread;
@@ -82,8 +95,9 @@ namespace AddinExpress.MSO
         }
 
         /// <summary>Clicks the module's command-bar or ribbon button of that name (see Controls), on the main
-        /// thread; waits for the handler unless wait is false (e.g. when it opens a modal dialog).</summary>
-        public void Click(string controlName, bool wait = true)
+        /// thread; waits for the handler unless wait is false (e.g. when it opens a modal dialog): then the
+        /// result tells when the handler has returned (a dialog's modal loop still runs messages as it ends).</summary>
+        public IAsyncResult Click(string controlName, bool wait = true)
         {
             Action click = Invoke(() =>
             {
@@ -92,12 +106,19 @@ namespace AddinExpress.MSO
                 if (c is ADXRibbonButton r && r.Enabled && r.Visible) return (Action)r.PerformClick;
                 throw new InvalidOperationException(controlName + " is not an enabled, visible button of the module");
             });
-            if (wait) Invoke(click);
-            else window.BeginInvoke(click);
+            if (!wait)
+            {
+                IAsyncResult pending = window.BeginInvoke(click);
+                lock (clicks) clicks.Add(pending);
+                return pending;
+            }
+            Invoke(click);
+            return null;
         }
 
         /// <summary>The module's command-bar and ribbon controls with their state: those held in its fields, then
-        /// those it added at run time to its command bars, named by their ControlTag.</summary>
+        /// those it added at run time to its command bars, named by their ControlTag. A command-bar control
+        /// removed from its bar is gone, as in Office.</summary>
         public List<(string Name, string Caption, bool Enabled, bool Visible)> Controls()
         {
             return Invoke(() => Named().Select(n => n.Control is ADXCommandBarControl c ? (n.Name, c.Caption, c.Enabled, c.Visible)
@@ -108,7 +129,7 @@ namespace AddinExpress.MSO
         {
             var fields = Module.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Select(f => (f.Name, Control: f.GetValue(Module))).ToList();
-            var list = fields.Where(f => f.Control is ADXCommandBarControl || f.Control is ADXRibbonCustomControl).ToList();
+            var list = fields.Where(f => f.Control is ADXCommandBarControl c ? c.Owner != null : f.Control is ADXRibbonCustomControl).ToList();
             var seen = new HashSet<object>(list.Select(f => f.Control));
             foreach (ADXCommandBar bar in fields.Select(f => f.Control).OfType<ADXCommandBar>())
                 foreach (ADXCommandBarControl c in Descendants(bar.Controls))
@@ -121,9 +142,19 @@ namespace AddinExpress.MSO
             return controls.SelectMany(c => new[] { c }.Concat(c is ADXCommandBarPopup p ? Descendants(p.Controls) : Enumerable.Empty<ADXCommandBarControl>()));
         }
 
-        /// <summary>Outlook quits: Quit, AddinBeginShutdown, the module is disposed, the main thread ends.</summary>
+        /// <summary>Outlook quits: Quit, AddinBeginShutdown, the module is disposed, the main thread ends. Windows
+        /// still open (a dialog of a click that has not returned) are closed first and their clicks let return, so
+        /// that the quit ends the main loop, not a dialog's modal loop. Throws when the main thread does not end.</summary>
         public void Shutdown()
         {
+            Invoke(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != window).ToList())
+                    f.Close();
+            });
+            lock (clicks)
+                foreach (IAsyncResult click in clicks)
+                    click.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30));
             Invoke(() =>
             {
                 app.Quit();
@@ -131,7 +162,8 @@ namespace AddinExpress.MSO
                 Module.Dispose();
                 Application.ExitThread();
             });
-            thread.Join();
+            if (!thread.Join(TimeSpan.FromSeconds(30)))
+                throw new TimeoutException("Outlook's main thread did not end");
         }
     }
 }
