@@ -122,6 +122,7 @@ namespace CygnusAddIn
                             currentAppt = curItem as Outlook.AppointmentItem;
                             string curId = currentAppt.EntryID;
                             curScheduleItem = null;
+                            btnPresenceState.TooltipText = string.Empty;
 
                             // An inspector that already has a cached schedule item keeps it, even
                             // if one was never saved. Edits made while the window is open then
@@ -410,11 +411,13 @@ namespace CygnusAddIn
 
         private void adxOutlookEvents_InspectorClose(object sender, object inspector, string folderName)
         {
+            // The appointment's presence state and item events belong to its own window alone.
+            bool apptWindow = currentAppt == null || currentAppt.Equals((inspector as Outlook.Inspector)?.CurrentItem);
             try
             {
                 // Item events are disconnected first so no item event fires for a window that is
                 // closing.
-                if (itemEvents != null)
+                if (itemEvents != null && apptWindow)
                     if (itemEvents.IsConnected)
                         itemEvents.RemoveConnection();
 
@@ -434,10 +437,10 @@ namespace CygnusAddIn
                     ins.Caption,
                     Convert.ToString(inspector.GetHashCode(), 16)));
 
-                if (currentAppt != null)
+                if (currentAppt != null && apptWindow)
                 {
                     Log("InspectorClose:  Current Appointment = " + currentAppt.Subject);
-                    if (currentAppt.EntryID != null)
+                    if (!string.IsNullOrEmpty(currentAppt.EntryID))
                     {
                         // The appointment is linked only once, while ForeignID is still empty. It
                         // is linked only if a status other than Unknown was chosen, so
@@ -497,8 +500,11 @@ namespace CygnusAddIn
             }
             // These are cleared outside the try block, so a failed close still leaves no stale
             // appointment behind.
-            currentAppt = null;
-            curScheduleItem = null;
+            if (apptWindow)
+            {
+                currentAppt = null;
+                curScheduleItem = null;
+            }
         }
 
         // Events signal other changes occurred and its not a good idea to save much overall state here

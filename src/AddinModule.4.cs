@@ -161,6 +161,7 @@ public partial class AddinModule : AddinExpress.MSO.ADXAddinModule {
 			adxBtnInspectorDial.Enabled = false;
 			adxBtnInspectorConf.Enabled = false;
 			adxBtnInspectorTransfer.Enabled = false;
+			adxRBContactDrop.Enabled = false;
 		}
 		// Context-menu items copy the inspector buttons, so they stay disabled when no inspector
 		// item is selected.

@@ -287,8 +287,8 @@ namespace CygnusAddIn
                     {
                         System.Console.WriteLine("Resource: {0}", names[i]);
                     }
-                    Stream s = asm.GetManifestResourceStream("CygnusAddIn.Console.ico");
-                    cygIcon = new Icon(s);
+                    using (Stream s = asm.GetManifestResourceStream("CygnusAddIn.Console.ico"))
+                        cygIcon = new Icon(s);
                 }
                 catch (Exception ex)
                 {
@@ -301,6 +301,7 @@ namespace CygnusAddIn
                     frm.ExtraString = string.Format(Strings.GetString("CurrentExtension"), m_client.CurrentExtension);
                 }
                                 frm.ShowDialog();
+                frm.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -334,7 +335,7 @@ namespace CygnusAddIn
 						curScheduleItem = new PresenceScheduleItem();
 						if (m_apptXref.ContainsKey(curInspector))
 						{
-							m_apptXref[curInspector] = curScheduleItem;
+							curScheduleItem = m_apptXref[curInspector] as PresenceScheduleItem;
 						}
 						else
 						{
@@ -644,10 +645,8 @@ namespace CygnusAddIn
                     try
                     {
                         XmlSerializer ser = new XmlSerializer(typeof(UcSettings));
-                        StreamReader reader = File.OpenText(cfgFile);
-                        mySettings = ser.Deserialize(reader) as UcSettings;
-                        reader.Close();
-                        reader.Dispose();
+                        using (StreamReader reader = File.OpenText(cfgFile))
+                            mySettings = ser.Deserialize(reader) as UcSettings;
                         LogUtil.Log("AddinModule.LoadSettings from {0} with UC Services = {1}", cfgFile, mySettings.Server);
                     }
                     catch (Exception ex)
@@ -665,10 +664,9 @@ namespace CygnusAddIn
                         try
                         {
                             XmlSerializer ser = new XmlSerializer(typeof(AddinSettings));
-                            StreamReader reader = File.OpenText(cfgFile);
-                            AddinSettings oldSettings = ser.Deserialize(reader) as AddinSettings;
-                            reader.Close();
-                            reader.Dispose();
+                            AddinSettings oldSettings;
+                            using (StreamReader reader = File.OpenText(cfgFile))
+                                oldSettings = ser.Deserialize(reader) as AddinSettings;
 
                             // Migrates the older settings file field by field into UcSettings.
                             // DefaultPresence and DialHotkey become strings through ToString.
@@ -1040,6 +1038,7 @@ namespace CygnusAddIn
                     if (appKey != null)
                     {
                         retval = Convert.ToString(appKey.GetValue(EXTENSION, string.Empty));
+                        appKey.Close();
                     }
                 }
             }

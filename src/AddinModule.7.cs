@@ -137,7 +137,7 @@ namespace CygnusAddIn
                         dlg.StartPosition = FormStartPosition.Manual;
                         dlg.Top = curExplorer.Top;
                         dlg.Left = curExplorer.Left;
-                        m_client.Log("ShowPopup: Set position of frmSettings to same position as Outlook: " + dlg.Location.ToString());
+                        Log("ShowPopup: Set position of frmSettings to same position as Outlook: " + dlg.Location.ToString());
                     }
                 }
 
@@ -161,7 +161,7 @@ namespace CygnusAddIn
                     mySettings.AutoStart = dlg.AutoStartApplication;
                     mySettings.CtiEnabled = dlg.CtiEnabled;
                     // FirstSpawn is only ever raised here, never cleared. Once true it stays true.
-                    if (!m_client.FirstSpawn)
+                    if (m_client != null && !m_client.FirstSpawn)
                     {
                         m_client.FirstSpawn = (dlg.Reinitialize && mySettings.AutoStart);
                     }
@@ -273,6 +273,7 @@ namespace CygnusAddIn
                     // Fire signal
                     m_signal.Set();
                 }
+                dlg.Dispose();
             }
             catch (Exception e)
             {
@@ -871,7 +872,7 @@ namespace CygnusAddIn
                             Log("ManageAppointment:  Current appointment has no ID");
                             expScheduleItem = null;
                         }
-                        
+                        RBtnApptPres.ScreenTip = string.Empty;
                         if (expScheduleItem == null)
                         {
                             Log("ManageAppointment:  No schedule item for appointment " + expAppt.Subject);

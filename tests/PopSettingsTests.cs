@@ -181,6 +181,34 @@ namespace CygnusAddIn.Tests
         }
 
         [Fact]
+        public void OkWithoutAClientSavesTheSettings()
+        {
+            using (var f = AddinFixture.Start())
+            {
+                object client = f.Field<object>("m_client");
+                AddinFixture.SetField(f.Module, "m_client", null);   // as before the add-in makes it
+                try
+                {
+                    File.Delete(SettingsFile);
+                    IAsyncResult clicked = f.Host.Click("adxRBSettings", false);
+                    Form dlg = OpenForm(f, "frmSettings");
+                    f.Host.Invoke(() =>
+                    {
+                        Page(dlg, "btnPop");
+                        Ctl<RadioButton>(dlg, "rbAnswer").Checked = true;
+                        Ctl<Button>(dlg, "btnOK").PerformClick();
+                    });
+                    AddinFixture.Returned(clicked);
+                    Assert.True(AddinFixture.ReadSettings(SettingsFile).CrmSettings.PopAnswer);
+                }
+                finally
+                {
+                    AddinFixture.SetField(f.Module, "m_client", client);
+                }
+            }
+        }
+
+        [Fact]
         public void ToolsMenuEntryOpensTheSettingsBeforeOutlook2010()
         {
             using (var f = AddinFixture.Start("12.0"))

@@ -97,7 +97,12 @@ namespace CygnusAddIn.Tests
                 });
                 f.Host.Invoke(() => trip.Display());
                 Assert.Equal(("Vacation", (int)PresenceStates.Vacation, "Forward to Mary Jones (102)"), Shown(f, "RBtnPresenceState"));
+                // another appointment's window comes and goes: Set Presence edits the trip's own entry, no new one
+                AppointmentItem other = Appointment(f, "Other");
+                f.Host.Invoke(() => { other.Display(); other.Close(); });
+                Edit(f, "RBtnSetPresence", PresenceStates.Meeting);
                 f.Host.Invoke(() => trip.Close());
+                Assert.Single(User(f).FutureEvents.Cast<PresenceScheduleItem>(), i => i.ForeignID == trip.EntryID);
 
                 // a new appointment gets the default profile (case-insensitive UniqueID): status and subject
                 AppointmentItem appt = Appointment(f, save: false);
@@ -136,10 +141,12 @@ namespace CygnusAddIn.Tests
                 Assert.Equal(("Design review", appt.Start), (e.Title, e.StartTime));
                 Assert.Single(User(f).FutureEvents);
 
-                // an existing appointment: presence set in its window goes to the server on close
+                // an existing appointment: presence set in its window goes to the server on its close, not another window's
                 AppointmentItem other = Appointment(f, "Dentist");
                 f.Host.Invoke(() => other.Display());
                 Edit(f, "RBtnSetPresence", PresenceStates.OutOfOffice);
+                f.Host.Invoke(() => { f.Contacts[0].Display(); f.Contacts[0].Close(); });
+                Assert.Null(Entry(f, other));
                 f.Host.Invoke(() => other.Close());
                 Assert.Equal(PresenceStates.OutOfOffice, Entry(f, other).Status);
 
