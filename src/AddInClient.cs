@@ -581,6 +581,7 @@ namespace CygnusAddIn
                 m_manager = (ICtiManager)Activator.GetObject(typeof(ICtiManager), raddr);
                 m_remoteCC = true;
                 presCtiManager = m_manager;     // Use SharedServices for CallControl and Presence
+                valid = true;
             }
             catch (Exception e)
             {
@@ -1081,6 +1082,7 @@ namespace CygnusAddIn
                             else
                             {
                                 Log("AddInClient.OpenDevice: Incorrect Password for user " + user.UserID);
+                                return false;
                             }
                             m_actMon = new RPApi.ActivityMonitor();
                             m_actMon.OnActivityDetected += new ActivityChangeEvent(InputActivityDetected);
@@ -2419,7 +2421,7 @@ namespace CygnusAddIn
                     this.EnableCommands();
                     LicenseMode lic = this.m_device.AcquiredLicense;
                     bool oldRs = this.m_settings.EnableSvc;
-                    m_enablePresence = oldRs;
+                    m_enablePresence = oldRs && m_allowPresence;
                     life = (ILease)this.m_device.GetLifetimeService();
                     life.Renew(TimeSpan.FromMinutes(5));
                     m_devDesc = m_device.Descriptor;
@@ -3221,8 +3223,8 @@ namespace CygnusAddIn
                                 CallTableEntry confEntry = FindEntry(confCall);
                                 if (confEntry != null)
                                 {
-                                    // Must have been added with consult
-                                    this.RemoveCall(call.Handle);
+                                    // Must have been added with consult: its own entry goes, the call stays
+                                    this.m_callEntries.Remove(entry);
                                     confEntry.addCall(call);
                                     this.m_callXref[call.Handle] = confEntry;
                                     entry = confEntry;
@@ -3253,7 +3255,7 @@ namespace CygnusAddIn
                             if (actCall != null)
                             {
                                 // Active call, add to conf
-                                entry = m_callXref[actCall.Handle];
+                                m_callXref.TryGetValue(actCall.Handle, out entry);
                             }
                             else if (activeEntry != null)
                             {
@@ -3277,7 +3279,7 @@ namespace CygnusAddIn
                             else
                             {
                                 this.Log("Added call " + call + " to conference entry ");
-                                entry = this.FindEntry(call);
+                                entry = this.FindEntry(confCall);
                                 if (entry != null)
                                 {
                                     entry.addCall(call);
@@ -3496,7 +3498,7 @@ namespace CygnusAddIn
                     LogUtil.Log("CallStateChange error: " + e.Message);
                     LogUtil.Log(e.StackTrace);
                 }
-                if (checkActStatus)
+                if (checkActStatus && (this.m_actMon != null))
                 {
                     this.CheckActivityStatus(false);
                 }

@@ -4,7 +4,9 @@
 // presence server (user jsmith) through its remoting contract.
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Forms = System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
@@ -243,6 +245,19 @@ namespace CygnusAddIn.Tests
             }
         }
 
+        [Fact]
+        public void DisallowedPresenceStaysOffAtKeepAlive()
+        {
+            // the host's flags file disallows presence
+            using (var f = AddinFixture.Start(settings: s => File.WriteAllText(Path.Combine(AddinFixture.WorkPath, "AddinFlags.ini"), "[Flags]\nAllowPresence=false\n")))
+            {
+                object client = f.Field<object>("m_client");
+                client.GetType().GetMethod("KeepAliveProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(client, new object[] { null });
+                Assert.DoesNotContain("KeepAlive Error", AddinFixture.Log());
+                Assert.Null(AddinFixture.Field(client, "myPresenceClient"));
+            }
+        }
+
         /// <summary>
         /// The shortest timeout the settings take is one minute of real idle time on the display: reached
         /// at once when nothing touched the test display for a minute, else waited for (once).
@@ -255,6 +270,23 @@ namespace CygnusAddIn.Tests
                 Assert.True(AddinFixture.WaitFor(() => f.DeviceState("101") == UcClientStates.Away, 90), "not Away after a minute idle");
                 Process.Start("xdotool", "mousemove_relative 5 5").WaitForExit();
                 Assert.True(AddinFixture.WaitFor(() => f.DeviceState("101") == UcClientStates.Active, 10), "not Active after input");
+            }
+        }
+
+        [Fact]
+        public void CallWhileAwayWithoutAnActivityMonitor()
+        {
+            // a user the PBX does not know: the extension opens without an activity monitor
+            using (var f = AddinFixture.Start(settings: s => { s.UserName = "nobody"; s.MonitorActivity = true; }))
+            {
+                object client = f.Field<object>("m_client");
+                f.Server.SetUserStatus("jsmith", UcClientStates.Away);
+                Assert.True(AddinFixture.WaitFor(() => ((DeviceDescriptor)AddinFixture.Field(client, "m_devDesc")).UcState == UcClientStates.Away));
+                f.Server.Ring("101", "5551234", "Bob");
+                f.Server.Answer("101");
+                Assert.True(AddinFixture.WaitFor(() => AddinFixture.Field(client, "actCall") != null), "the add-in missed the connected call");
+                // the event once more, as the event monitor's thread delivers it: nothing may escape the handler
+                client.GetType().GetMethod("CallStateChange", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(client, new[] { AddinFixture.Field(client, "actCall") });
             }
         }
     }

@@ -40,6 +40,18 @@ namespace CygnusAddIn.Tests
         }
 
         [Fact]
+        public void WrongPasswordKeepsTheDeviceClosed()
+        {
+            using (var f = AddinFixture.Start(settings: s => s.Password = "9999", waitOnline: false))
+            {
+                Assert.True(AddinFixture.WaitFor(() => AddinFixture.Log().Contains("StartClient:  Status result")));
+                Assert.Contains("Incorrect Password for user jsmith", AddinFixture.Log());
+                Assert.NotEqual(StatusCodes.Online, f.Status);
+                Assert.Equal(UcClientStates.Disconnected, f.DeviceState("101"));
+            }
+        }
+
+        [Fact]
         public void FirstRunStartsTheTrial()
         {
             WithTrialRecord(null, () =>

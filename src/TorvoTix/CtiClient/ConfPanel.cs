@@ -390,7 +390,9 @@ namespace TorvoTix.CtiClient
 					string iconRes = ass.GetName().Name + "." + "B_" + "Conf48.bmp";
 
 					System.IO.Stream s = ass.GetManifestResourceStream(iconRes);
-					Bitmap icon = new Bitmap(s);
+					Bitmap icon;
+					using (Bitmap b = new Bitmap(s))
+						icon = new Bitmap(b);   // a copy: the stream is closed below
 					picConf.BackgroundImage = icon;
 
 					s.Close();
