@@ -332,6 +332,8 @@ namespace CygnusAddIn
                     if (sub != null && sub.Count > 0)
                     {
                         rc = MatchFolder(sub, fullPath);
+                        if (rc != null)
+                            break;
                     }
                 }
             } catch
@@ -590,11 +592,11 @@ namespace CygnusAddIn
                                 }
                             }
 
-                            // Removes the first '0' character of the raw number. "(01234) 567890"
-                            // gives "(1234) 567890".
+                            // Removes the first '0' after any country code. "(01234) 567890" gives
+                            // "(1234) 567890", and "+30 (01234) 567890" gives "+30 (1234) 567890".
                             if (haveZero)
                             {
-                                int zPos = number.IndexOf('0');
+                                int zPos = number.IndexOf('0', number.Length - digits.Length);
                                 if (zPos >= 0 && zPos < number.Length - 1)
                                 {
                                     if (zPos == 0)

@@ -387,8 +387,10 @@ namespace CygnusAddIn
 			ctlGeneral.Reinitialize.Click += (s, e) => m_reinit = true;
 			System.Globalization.CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentUICulture;
 			LogUtil.Log("CygnusAddIn.frmSettings: Localize to culture {0} with CurrentUICulture = {1}", Constants.Strings.DefaultCulture, ci);
-			// At this point only the General page is in the form's control tree.
+			// Every page is put in the form's control tree for the localizer, then General alone again.
+			pnlMain.Controls.AddRange(new Control[] { ctlDial, ctlPops, ctlPresence });
 			Localization.Localizer.LocalizeForm(this, Constants.Strings.DefaultCulture);
+			btnGeneral_Click(this, EventArgs.Empty);
   
 		}
 		private void FolderButton_Click(object sender, EventArgs e)
@@ -484,6 +486,14 @@ namespace CygnusAddIn
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				// the pages not parented in pnlMain at the time
+				ctlPresence.Dispose();
+				ctlPops.Dispose();
+				ctlDial.Dispose();
+				ctlGeneral.Dispose();
 			}
 			base.Dispose(disposing);
 		}
