@@ -489,7 +489,7 @@ namespace CygnusAddIn
 			}
 			if (disposing)
 			{
-				// the pages not parented in pnlMain at the time
+				// every page: base.Dispose reaches only the one parented in pnlMain
 				ctlPresence.Dispose();
 				ctlPops.Dispose();
 				ctlDial.Dispose();
