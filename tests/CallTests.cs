@@ -151,6 +151,47 @@ namespace CygnusAddIn.Tests
             }
         }
 
+        [Fact]
+        public void CallsJoinTheConferenceEntry()
+        {
+            using (var f = AddinFixture.Start())
+            {
+                object client = f.Field<object>("m_client");
+                var xref = (System.Collections.Generic.Dictionary<int, CallTableEntry>)AddinFixture.Field(client, "m_callXref");
+                f.Server.Ring("5551234", "101", null);
+                Expect(f, JOHN);
+                f.Select(f.Contacts[1]);
+                Start(f, "confPanel", "adxRBConf1");
+                f.Server.Answer("102");
+                Press(f, "confPanel", "btnOK");
+                const string conf3 = "101 (jsmith) Connected conference, 5551234 Connected trunk 1 conference, 102 (mjones) Connected conference";
+                Expect(f, conf3);
+                Assert.True(AddinFixture.WaitFor(() => AddinFixture.Field(client, "confCall") != null, 5), "the add-in missed the conference");
+                CallTableEntry conf = xref[((CallDescriptor)AddinFixture.Field(client, "confCall")).Handle];
+
+                // a held call on the conference's line joins its entry
+                Deliver(client, new CallDescriptor { Handle = 0x7001, State = CallStates.Holding, Address = 1 });
+                Assert.Same(conf, xref[0x7001]);
+                // while a third party is called: a new conference call, already connected, gets the entry
+                f.Select(f.Contacts[2]);
+                Start(f, "confPanel", "adxRibbonButton9");
+                Expect(f, conf3.Replace("101 (jsmith) Connected", "101 (jsmith) Holding") + " | 101 (jsmith) Ringing consult, 103 Offering");
+                Deliver(client, new CallDescriptor { Handle = 0x7003, State = CallStates.Connected, Address = 1, IsConferenceCall = true });
+                Assert.Same(conf, xref[0x7003]);
+                // a call of its own extended into the conference moves to that entry and stays a live call
+                Deliver(client, new CallDescriptor { Handle = 0x7002, State = CallStates.Connected, Address = 2 });
+                Deliver(client, new CallDescriptor { Handle = 0x7002, State = CallStates.ExtendConference, Address = 2 });
+                Assert.Same(conf, xref[0x7002]);
+                Assert.Equal(CallStates.ExtendConference, ((CallDescriptorList)AddinFixture.Field(client, "m_calls")).Find(0x7002)?.State);
+            }
+        }
+
+        /// <summary>Hands the add-in a call event as its event monitor's thread does.</summary>
+        static void Deliver(object client, CallDescriptor call)
+        {
+            client.GetType().GetMethod("CallStateChange", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(client, new object[] { call });
+        }
+
         [Theory]
         [InlineData(V14, "adxRBDrop", "adxRBContactDrop")]
         [InlineData("12.0", "adxBtnMainDial/60", "adxBtnInspectorDial/60")]
