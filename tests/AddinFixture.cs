@@ -150,6 +150,9 @@ namespace CygnusAddIn.Tests
 
         public static void SetField(object obj, string name, object value) => obj.GetType().GetField(name, Any).SetValue(obj, value);
 
+        /// <summary>Runs a method of the add-in's as its own caller does (an event handler, a timer's callback).</summary>
+        public static object Call(object obj, string name, params object[] args) => obj.GetType().GetMethod(name, Any).Invoke(obj, args);
+
         /// <summary>Polls every 100 ms until the condition holds; false after the timeout.</summary>
         public static bool WaitFor(Func<bool> condition, int seconds = 20)
         {

@@ -169,27 +169,22 @@ namespace CygnusAddIn.Tests
                 Assert.True(AddinFixture.WaitFor(() => AddinFixture.Field(client, "confCall") != null, 5), "the add-in missed the conference");
                 CallTableEntry conf = xref[((CallDescriptor)AddinFixture.Field(client, "confCall")).Handle];
 
+                // events the stand-in never sends, handed to the handler as the event monitor does
                 // a held call on the conference's line joins its entry
-                Deliver(client, new CallDescriptor { Handle = 0x7001, State = CallStates.Holding, Address = 1 });
+                AddinFixture.Call(client, "CallStateChange", new CallDescriptor { Handle = 0x7001, State = CallStates.Holding, Address = 1 });
                 Assert.Same(conf, xref[0x7001]);
                 // while a third party is called: a new conference call, already connected, gets the entry
                 f.Select(f.Contacts[2]);
                 Start(f, "confPanel", "adxRibbonButton9");
                 Expect(f, conf3.Replace("101 (jsmith) Connected", "101 (jsmith) Holding") + " | 101 (jsmith) Ringing consult, 103 Offering");
-                Deliver(client, new CallDescriptor { Handle = 0x7003, State = CallStates.Connected, Address = 1, IsConferenceCall = true });
+                AddinFixture.Call(client, "CallStateChange", new CallDescriptor { Handle = 0x7003, State = CallStates.Connected, Address = 1, IsConferenceCall = true });
                 Assert.Same(conf, xref[0x7003]);
                 // a call of its own extended into the conference moves to that entry and stays a live call
-                Deliver(client, new CallDescriptor { Handle = 0x7002, State = CallStates.Connected, Address = 2 });
-                Deliver(client, new CallDescriptor { Handle = 0x7002, State = CallStates.ExtendConference, Address = 2 });
+                AddinFixture.Call(client, "CallStateChange", new CallDescriptor { Handle = 0x7002, State = CallStates.Connected, Address = 2 });
+                AddinFixture.Call(client, "CallStateChange", new CallDescriptor { Handle = 0x7002, State = CallStates.ExtendConference, Address = 2 });
                 Assert.Same(conf, xref[0x7002]);
                 Assert.Equal(CallStates.ExtendConference, ((CallDescriptorList)AddinFixture.Field(client, "m_calls")).Find(0x7002)?.State);
             }
-        }
-
-        /// <summary>Hands the add-in a call event as its event monitor's thread does.</summary>
-        static void Deliver(object client, CallDescriptor call)
-        {
-            client.GetType().GetMethod("CallStateChange", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(client, new object[] { call });
         }
 
         [Theory]

@@ -6,7 +6,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Forms = System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
@@ -252,7 +251,7 @@ namespace CygnusAddIn.Tests
             using (var f = AddinFixture.Start(settings: s => File.WriteAllText(Path.Combine(AddinFixture.WorkPath, "AddinFlags.ini"), "[Flags]\nAllowPresence=false\n")))
             {
                 object client = f.Field<object>("m_client");
-                client.GetType().GetMethod("KeepAliveProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(client, new object[] { null });
+                AddinFixture.Call(client, "KeepAliveProc", new object[] { null });
                 Assert.DoesNotContain("KeepAlive Error", AddinFixture.Log());
                 Assert.Null(AddinFixture.Field(client, "myPresenceClient"));
             }
@@ -286,7 +285,7 @@ namespace CygnusAddIn.Tests
                 f.Server.Answer("101");
                 Assert.True(AddinFixture.WaitFor(() => AddinFixture.Field(client, "actCall") != null), "the add-in missed the connected call");
                 // the event once more, as the event monitor's thread delivers it: nothing may escape the handler
-                client.GetType().GetMethod("CallStateChange", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(client, new[] { AddinFixture.Field(client, "actCall") });
+                AddinFixture.Call(client, "CallStateChange", AddinFixture.Field(client, "actCall"));
             }
         }
     }
