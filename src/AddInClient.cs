@@ -2159,18 +2159,18 @@ namespace CygnusAddIn
                     try
                     {
                         IClientFormatterSinkProvider clientProvider = null;
-                        IServerFormatterSinkProvider clientSinkProvider = null;
+                        IServerFormatterSinkProvider serverProvider = null;
                         if (this.UseSoap)
                         {
                             clientProvider = new SoapClientFormatterSinkProvider();
-                            clientSinkProvider = new SoapServerFormatterSinkProvider();
-                            ((SoapServerFormatterSinkProvider)clientSinkProvider).TypeFilterLevel = TypeFilterLevel.Low;
+                            serverProvider = new SoapServerFormatterSinkProvider();
+                            ((SoapServerFormatterSinkProvider)serverProvider).TypeFilterLevel = TypeFilterLevel.Low;
                         }
                         else
                         {
                             clientProvider = new BinaryClientFormatterSinkProvider();
-                            clientSinkProvider = new BinaryServerFormatterSinkProvider();
-                            ((BinaryServerFormatterSinkProvider)clientSinkProvider).TypeFilterLevel = TypeFilterLevel.Low;
+                            serverProvider = new BinaryServerFormatterSinkProvider();
+                            ((BinaryServerFormatterSinkProvider)serverProvider).TypeFilterLevel = TypeFilterLevel.Low;
                         }
 
                         IDictionary props = new Hashtable();
@@ -2192,7 +2192,7 @@ namespace CygnusAddIn
                         }
 
                         System.Runtime.Remoting.Channels.Tcp.TcpChannel channel =
-                        new TcpChannel(props, clientProvider, clientSinkProvider);
+                        new TcpChannel(props, clientProvider, serverProvider);
 
                         ChannelServices.RegisterChannel(channel, false);
 
