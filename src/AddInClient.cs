@@ -1055,7 +1055,7 @@ namespace CygnusAddIn
 
                     Log("AddInClient.OpenDevice:  Fetch device list");
                     DeviceDescriptorList devList = this.GetDevices();
-                    int ix, didx = 0;
+                    int ix, devId = 0;
 
                     m_user = Settings.UserName;
                     if (Settings.UseSharedServices)
@@ -1102,7 +1102,7 @@ namespace CygnusAddIn
 
                     if (Settings.UseSharedServices)
                     {
-                        didx = -1;
+                        devId = -1;
                         Log("AddInClient.OpenDevice:  Looking for device descriptor for extension " + m_settings.CtiExtension);
 
                         if (devList.Count > 1)
@@ -1111,9 +1111,9 @@ namespace CygnusAddIn
                             {
                                 if (String.Compare(m_settings.CtiExtension, devList[ix].Number, true) == 0)
                                 {
-                                    didx = devList[ix].ID;
+                                    devId = devList[ix].ID;
                                     m_devDesc = devList[ix];
-                                    Log(string.Format("AddInClient.OpenDevice:  Found device ID {0} for extension {1}", didx, m_settings.CtiExtension));
+                                    Log(string.Format("AddInClient.OpenDevice:  Found device ID {0} for extension {1}", devId, m_settings.CtiExtension));
                                     break;
                                 }
                             }
@@ -1122,7 +1122,7 @@ namespace CygnusAddIn
                         {
                             Log("AddInClient.OpenDevice:  Only one device to open");
                             m_devDesc = devList[0];
-                            didx = m_devDesc.ID;
+                            devId = m_devDesc.ID;
                         }
                         else
                         {
@@ -1130,15 +1130,15 @@ namespace CygnusAddIn
                         }
                     }
 
-                    if (didx < 0)
+                    if (devId < 0)
                     {
                         Log("AddInClient.OpenDevice: Unable to find device for extension " + m_settings.CtiExtension);
                     }
                     else
                     {
                         m_owner = string.Format(OWNER_FMT, Environment.MachineName, m_user);
-                        LogUtil.Log("AddInClient.OpenDevice:  Invoke CtiManager.OpenDevice({0}, {1})", didx, m_owner);
-                        m_device = m_manager.OpenDevice(didx, m_owner);
+                        LogUtil.Log("AddInClient.OpenDevice:  Invoke CtiManager.OpenDevice({0}, {1})", devId, m_owner);
+                        m_device = m_manager.OpenDevice(devId, m_owner);
                     }
                     if (m_device != null)
                     {
