@@ -1973,8 +1973,8 @@ namespace CygnusAddIn
         private void InitProc()
         {
             string uri;
-            string rafAddr = string.Format("tcp://{0}:{1}", "localhost", m_port);
-            string remSink = rafAddr + "/RmtMgr";
+            string rmtAddr = string.Format("tcp://{0}:{1}", "localhost", m_port);
+            string remSink = rmtAddr + "/RmtMgr";
             try
             {
 
@@ -2049,8 +2049,8 @@ namespace CygnusAddIn
                     if (!string.IsNullOrEmpty(m_settings.LocalIP))
                     {
                         m_server = m_settings.LocalIP;
-                        rafAddr = string.Format("tcp://{0}:{1}", m_server, m_port);
-                        remSink = rafAddr + "/RmtMgr";
+                        rmtAddr = string.Format("tcp://{0}:{1}", m_server, m_port);
+                        remSink = rmtAddr + "/RmtMgr";
                     }
                     this.InitRemoting();
                     Log("AddInClient.InitProc:  Get RmtMgr from " + remSink);
