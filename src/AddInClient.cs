@@ -2420,8 +2420,8 @@ namespace CygnusAddIn
                 {
                     this.EnableCommands();
                     LicenseMode lic = this.m_device.AcquiredLicense;
-                    bool oldRs = this.m_settings.EnableSvc;
-                    m_enablePresence = oldRs && m_allowPresence;
+                    bool svcEnabled = this.m_settings.EnableSvc;
+                    m_enablePresence = svcEnabled && m_allowPresence;
                     life = (ILease)this.m_device.GetLifetimeService();
                     life.Renew(TimeSpan.FromMinutes(5));
                     m_devDesc = m_device.Descriptor;
