@@ -3020,10 +3020,10 @@ namespace CygnusAddIn
                 {
                     prof.Extension = this.Extension;
                     string key = this.myPresenceClient.CurrentUser.UniqueID;
-                    string pref = pm.SaveHiddenProfile(prof, key);
-                    if (pref != string.Empty)
+                    string error = pm.SaveHiddenProfile(prof, key);
+                    if (error != string.Empty)
                     {
-                        LogUtil.Log("SaveHiddenProfile failed for {0}: {1}", key, pref);
+                        LogUtil.Log("SaveHiddenProfile failed for {0}: {1}", key, error);
                     }
                     else
                     {
