@@ -3582,10 +3582,10 @@ namespace CygnusAddIn
         {
             lock (_EventLock)
             {
-                int call = args.CallHandle;
+                int handle = args.CallHandle;
                 int status = args.Status;
 
-                CallDescriptor c = m_calls.Find(call);
+                CallDescriptor c = m_calls.Find(handle);
                 if (status != 0)
                 {
                     if (c != null)
