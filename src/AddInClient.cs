@@ -1972,7 +1972,6 @@ namespace CygnusAddIn
         }
         private void InitProc()
         {
-            string uri;
             string rmtAddr = string.Format("tcp://{0}:{1}", "localhost", m_port);
             string remSink = rmtAddr + "/RmtMgr";
             try
@@ -3309,12 +3308,10 @@ namespace CygnusAddIn
                                     {
                                         entry = new CallTableEntry(call);
                                         StringBuilder sb = new StringBuilder();
-                                        string l;
                                         if (call.Inbound && call.CalledID != null && call.CalledID.Length >= CurrentExtension.Length)
                                         {
-                                            l = call.CalledID;
                                             sb.Append("Line ");
-                                            sb.Append(l);
+                                            sb.Append(call.CalledID);
                                         }
                                         else if (call.Trunk > 0)
                                         {
@@ -3635,15 +3632,13 @@ namespace CygnusAddIn
                     lock (entry)
                     {
                         removed = this.m_callEntries.IndexOf(entry);
-                        CallDescriptor first = entry.FirstCall;
                         int rc = entry.removeCall(call);
                         Log("removeCall: Remaining call count = " + rc);
                         if (rc == 0)
                         {
-                            int dx = removed;
-                            if ((dx < this.m_callEntries.Count) && (dx >= 0))
+                            if ((removed < this.m_callEntries.Count) && (removed >= 0))
                             {
-                                CallTableEntry entryx = this.m_callEntries[dx];
+                                CallTableEntry entryx = this.m_callEntries[removed];
                                 this.m_callEntries.Remove(entryx);
                             }
                         }
