@@ -219,7 +219,7 @@ namespace CygnusAddIn
                         // Not found local, replace with actual install
                         exePath = rkValue;
                     }
-                    rkValue = rk.GetValue(BIND_TO_KEY, bool.FalseString.ToString()) as string;
+                    rkValue = rk.GetValue(BIND_TO_KEY, bool.FalseString) as string;
                     if (!string.IsNullOrEmpty(rkValue))
                     {
                         bool.TryParse(rkValue, out boundToIp);
@@ -772,7 +772,7 @@ namespace CygnusAddIn
                             // Not found local, replace with actual install
                             exePath = rkValue;
                         }
-                        rkValue = rk.GetValue(BIND_TO_KEY, bool.FalseString.ToString()) as string;
+                        rkValue = rk.GetValue(BIND_TO_KEY, bool.FalseString) as string;
                         if (!string.IsNullOrEmpty(rkValue))
                         {
                             bool.TryParse(rkValue, out boundToIp);
@@ -839,7 +839,7 @@ namespace CygnusAddIn
                         s = (string)rk.GetValue("Port", string.Empty);
                         if (!string.IsNullOrEmpty(s) && int.TryParse(s, out m_port))
                         {
-                            s = rk.GetValue(BIND_TO_KEY, bool.FalseString.ToString()) as string;
+                            s = rk.GetValue(BIND_TO_KEY, bool.FalseString) as string;
                             if (!string.IsNullOrEmpty(s))
                             {
                                 bool.TryParse(s, out boundToIp);
