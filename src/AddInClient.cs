@@ -1226,7 +1226,7 @@ namespace CygnusAddIn
                 Log("AddInClient Shutdown Entered");
                 if (m_keepAlive != null)
                 {
-                    m_keepAlive.Change(-1, -1);
+                    m_keepAlive.Change(Timeout.Infinite, Timeout.Infinite);
                     m_keepAlive.Dispose();
                     m_keepAlive = null;
                 }
@@ -1960,7 +1960,7 @@ namespace CygnusAddIn
             {
                 LogUtil.Log("Remote process {0} has exited.", pRemote.ProcessName);
                 this.m_connectionDead = true;
-                this.m_keepAlive.Change(-1, -1);
+                this.m_keepAlive.Change(Timeout.Infinite, Timeout.Infinite);
                 this.m_device = null;
                 this.Shutdown();
                 this.EnableCommands();
@@ -2253,7 +2253,7 @@ namespace CygnusAddIn
                     this.presCtiManager = null;
                     if (this.m_keepAlive != null)
                     {
-                        this.m_keepAlive.Change(-1, -1);
+                        this.m_keepAlive.Change(Timeout.Infinite, Timeout.Infinite);
                     }
                 }
                 LogUtil.Log("CtiClient.Suspend complete");
@@ -2398,7 +2398,7 @@ namespace CygnusAddIn
                     this.Log("AddInClient.KeepAlive:  Connection Lost");
                     if (m_keepAlive != null)
                     {
-                        m_keepAlive.Change(-1, -1);
+                        m_keepAlive.Change(Timeout.Infinite, Timeout.Infinite);
                     }
                     return;
                 }
@@ -2475,7 +2475,7 @@ namespace CygnusAddIn
                 {
                     if (this.m_keepAlive != null)
                     {
-                        this.m_keepAlive.Change(-1, -1);
+                        this.m_keepAlive.Change(Timeout.Infinite, Timeout.Infinite);
                     }
                     if (!this.m_connectionDead)
                     {
@@ -2500,7 +2500,7 @@ namespace CygnusAddIn
                         this.m_connectionDead = true;
                         if (this.m_keepAlive != null)
                         {
-                            this.m_keepAlive.Change(-1, -1);
+                            this.m_keepAlive.Change(Timeout.Infinite, Timeout.Infinite);
                         }
                         this.Shutdown();
                     }
