@@ -404,9 +404,9 @@ namespace TorvoTix.CtiClient
 			{
 				// The top-left pixel colour becomes transparent on a copy, whichever source the
 				// image came from.
-				Bitmap imgBma = new Bitmap(picConf.BackgroundImage);
-				imgBma.MakeTransparent(imgBma.GetPixel(0,0));
-				picConf.BackgroundImage = imgBma;
+				Bitmap copy = new Bitmap(picConf.BackgroundImage);
+				copy.MakeTransparent(copy.GetPixel(0,0));
+				picConf.BackgroundImage = copy;
 			}
 		} // end ConfPanel_Load
 	} // end class ConfPanel
