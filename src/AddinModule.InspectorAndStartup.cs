@@ -258,7 +258,7 @@ namespace CygnusAddIn
                                 // set presence front button accordingly
                                 btnPresenceState.Image = (int)curScheduleItem.Status;
                                 btnPresenceState.Caption = m_client.GetPresenceStateString(curScheduleItem.Status);
-                                if (curScheduleItem.ForwardMode == PresenceForwardMode.ForwardOn)
+                                if (curScheduleItem.ForwardMode == PresenceForwardMode.Forward)
                                 {
                                     if (curScheduleItem.ContactMethod != null)
                                     {

@@ -394,7 +394,7 @@ namespace CygnusAddIn {
 							// The tip is cleared first so that a tip from an earlier state does
 							// not remain.
 							RBtnApptPres.ScreenTip = string.Empty;
-							if (psi.ForwardMode == PresenceCommon.PresenceForwardMode.Call) {
+							if (psi.ForwardMode == PresenceCommon.PresenceForwardMode.Forward) {
 								if (psi.ContactMethod != null && !string.IsNullOrEmpty(psi.ContactMethod.Number)) {
 									// The name is shown with the number only when the two differ;
 									// otherwise the number is shown alone.
@@ -405,7 +405,7 @@ namespace CygnusAddIn {
 										RBtnApptPres.ScreenTip = Strings.Format(Strings.GetString("PresenceFwdTo"), psi.ContactMethod.Number);
 									}
 								}
-							} else if (psi.ForwardMode == PresenceCommon.PresenceForwardMode.Busy) {
+							} else if (psi.ForwardMode == PresenceCommon.PresenceForwardMode.DoNotDisturb) {
 								RBtnApptPres.ScreenTip = Strings.GetString("DoNotDisturb");
 							}
 						}

@@ -896,7 +896,7 @@ namespace CygnusAddIn
                             Log("ManageAppointment:  Found presence item for appointment: " + expScheduleItem.Title);
                             RBtnApptPres.Image = (int)expScheduleItem.Status;
                             RBtnApptPres.Caption = m_client.GetPresenceStateString(expScheduleItem.Status);
-                            if (expScheduleItem.ForwardMode == PresenceForwardMode.ForwardAll)
+                            if (expScheduleItem.ForwardMode == PresenceForwardMode.Forward)
                             {
                                 if (expScheduleItem.ContactMethod != null &&
                                     !string.IsNullOrEmpty(expScheduleItem.ContactMethod.Number))

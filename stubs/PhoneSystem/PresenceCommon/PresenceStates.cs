@@ -8,12 +8,12 @@ namespace PresenceCommon
         UserDefined1, UserDefined2, UserDefined3, UserDefined4, Unknown, Neutral, NotFound, Cleared
     }
 
-    /// <summary>Call handling of a presence entry; the add-in uses several names for each meaning.</summary>
+    /// <summary>Call handling of a presence entry.</summary>
     public enum PresenceForwardMode
     {
         None,
-        Forward, ForwardOn = Forward, ForwardAll = Forward, Call = Forward,
-        DoNotDisturb, Busy = DoNotDisturb
+        Forward,
+        DoNotDisturb
     }
 
     public delegate void PresenceVoidEvent();
