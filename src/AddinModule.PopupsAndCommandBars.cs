@@ -724,7 +724,7 @@ namespace CygnusAddIn
         internal bool SetSelectedItem()
         {
             Outlook.Selection selection = null;
-            Outlook.ContactItem junkItem = null;
+            Outlook.ContactItem selectedContact = null;
             // Any call re-arms the shortcut buttons by clearing the click latch that btn_Click
             // sets, even when the selection has not changed.
             ignoreClick = false;
@@ -761,13 +761,13 @@ namespace CygnusAddIn
                         {
                             releaseItem = false;
                             retval = true;
-                            junkItem = item as Outlook.ContactItem;
+                            selectedContact = item as Outlook.ContactItem;
                             // Returns true only when the selected contact differs by EntryID from
                             // the current one, or when none was current. Reselecting the same
                             // contact returns false and keeps the existing item.
                             if (curExpItem != null)
                             {
-                                if (curExpItem.EntryID.Equals(junkItem.EntryID))
+                                if (curExpItem.EntryID.Equals(selectedContact.EntryID))
                                 {
                                     retval = false;
                                 }
@@ -775,7 +775,7 @@ namespace CygnusAddIn
                                 {
                                     Log(string.Format("SetSelectedItem Changed from {0}/{1} to {2}/{3}",
                                         curExpItem.FullName, curExpItem.EntryID,
-                                        junkItem.FullName, junkItem.EntryID));
+                                        selectedContact.FullName, selectedContact.EntryID));
                                 }
                             }
                             else
@@ -784,7 +784,7 @@ namespace CygnusAddIn
                             }
                             if (retval)
                             {
-                                curExpItem = junkItem;
+                                curExpItem = selectedContact;
                                 Log("SetSelectedItem to " + curExpItem.FullName);
                             }
                         }
