@@ -294,28 +294,28 @@ namespace CygnusAddIn {
 						DoCommandBarsUpdate();
 					}
 					if (m_menu != null) {
-						ADXCommandBarPopup aBtn;
+						ADXCommandBarPopup aPopup;
 						int ncount = 0;
-						aBtn = m_menu.Controls.GetControlByControlTag("Dial", true) as ADXCommandBarPopup;
-						if (aBtn != null) {
-							ncount = LoadNumbers(aBtn, DIAL_PREFIX, curExpItem);
+						aPopup = m_menu.Controls.GetControlByControlTag("Dial", true) as ADXCommandBarPopup;
+						if (aPopup != null) {
+							ncount = LoadNumbers(aPopup, DIAL_PREFIX, curExpItem);
 							// A popup is enabled only when the feature is allowed and the contact
 							// has at least one number.
-							aBtn.Enabled = CanDial && (ncount > 0);
+							aPopup.Enabled = CanDial && (ncount > 0);
 						} else {
 							Log("LoadCM:  No Dial button");
 						}
-						aBtn = m_menu.Controls.GetControlByControlTag("Transfer", true) as ADXCommandBarPopup;
-						if (aBtn != null) {
-							ncount = LoadNumbers(aBtn, TRANSFER_PREFIX, curExpItem);
-							aBtn.Enabled = CanTransfer && (ncount > 0);
+						aPopup = m_menu.Controls.GetControlByControlTag("Transfer", true) as ADXCommandBarPopup;
+						if (aPopup != null) {
+							ncount = LoadNumbers(aPopup, TRANSFER_PREFIX, curExpItem);
+							aPopup.Enabled = CanTransfer && (ncount > 0);
 						} else {
 							Log("LoadCM:  No Transfer button");
 						}
-						aBtn = m_menu.Controls.GetControlByControlTag("Conference", true) as ADXCommandBarPopup;
-						if (aBtn != null) {
-							ncount = LoadNumbers(aBtn, CONF_PREFIX, curExpItem);
-							aBtn.Enabled = CanConference && (ncount > 0);
+						aPopup = m_menu.Controls.GetControlByControlTag("Conference", true) as ADXCommandBarPopup;
+						if (aPopup != null) {
+							ncount = LoadNumbers(aPopup, CONF_PREFIX, curExpItem);
+							aPopup.Enabled = CanConference && (ncount > 0);
 						} else {
 							Log("LoadCM:  No Conference button");
 						}
