@@ -28,7 +28,7 @@ namespace CygnusAddIn
                     Log("AddinInitialize:  Already initialized...");
                     return;
                 }
-                string sSec = String.Empty;
+                string sCulture = String.Empty;
                 System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
 
                 // get assembly path
@@ -141,11 +141,11 @@ namespace CygnusAddIn
                 Log("AddinModule.CurrentPBx = " + PbxType);			
 
                 // Locate saved Cygnus settings
-                string ss = System.IO.Path.Combine(workPath, "Settings.xml");
+                string sSettings = System.IO.Path.Combine(workPath, "Settings.xml");
                 // A per-user Settings.xml takes precedence. Only when it is missing is the master
                 // copy from the install folder copied in, so File.Copy, which does not overwrite,
                 // is reached only after the target was found absent.
-                if (!System.IO.File.Exists(ss))
+                if (!System.IO.File.Exists(sSettings))
                 {
                     Log("AddInInitialize:  Data Settings file not found.  Look for master");
 
@@ -156,11 +156,11 @@ namespace CygnusAddIn
                         Log("AddInInitialize:  Copy master settings to data folder");
                         try
                         {
-                            System.IO.File.Copy(sMaster, ss);
+                            System.IO.File.Copy(sMaster, sSettings);
                         }
                         catch (Exception ex)
                         {
-                            LogUtil.Log("Unable to copy master settings from {0} to {1}", sMaster, ss);
+                            LogUtil.Log("Unable to copy master settings from {0} to {1}", sMaster, sSettings);
                             LogUtil.Log(ex.Message);
                         }
                     }
@@ -177,13 +177,13 @@ namespace CygnusAddIn
                 }
 
                 // If the settings file exists, load it
-                if (System.IO.File.Exists(ss))
+                if (System.IO.File.Exists(sSettings))
                 {
                     // A loaded file replaces m_settings entirely, so the "A-24" default above only
                     // survives when no file exists. The new object reaches the client only if one
                     // already exists.
-                    m_settings = RPApi.CygSettings.Load(ss);
-                    LogUtil.Log("Loaded Settings from {0} with UC Service address = {1}", ss, m_settings.ServiceIP);
+                    m_settings = RPApi.CygSettings.Load(sSettings);
+                    LogUtil.Log("Loaded Settings from {0} with UC Service address = {1}", sSettings, m_settings.ServiceIP);
                     // set the new setting object in the client
                     if (m_client != null)
                     {
@@ -192,7 +192,7 @@ namespace CygnusAddIn
                 }
                 else
                 {
-                    LogUtil.Log("Unable to locate settings file {0}", ss);
+                    LogUtil.Log("Unable to locate settings file {0}", sSettings);
                 }
 
                 // Set the use soap flag in the client
@@ -222,17 +222,17 @@ namespace CygnusAddIn
                 Log("AddinModule 'Screen Pop' button visible = " + adxBtnPops.Visible.ToString());
 
                 // Init Localization
-                sSec = Constants.Strings.SetCulture(appPath);
+                sCulture = Constants.Strings.SetCulture(appPath);
                 // SetCulture has to run before the string table is initialized, and both before
                 // any caption below is read through GetString. An empty result means the neutral
                 // culture is used.
-                if (string.IsNullOrEmpty(sSec))
+                if (string.IsNullOrEmpty(sCulture))
                 {
                     LogUtil.Log("Using neutral culture");
                 }
                 else
                 {
-                    LogUtil.Log("Using culture {0}", sSec);
+                    LogUtil.Log("Using culture {0}", sCulture);
                 }
                 Constants.Strings.Initialize("Strings", appPath);
 				
