@@ -349,8 +349,7 @@ namespace CygnusAddIn
 
                 m_menu.Controls.Add(adxCMNec);
 
-                bool biefirst = (idx == 0);
-                cmDial = AddControl(m_menu, typeof(ADXCommandBarPopup), Strings.GetString("OutlookCall"), "Dial", idx, biefirst, null) as ADXCommandBarPopup;
+                cmDial = AddControl(m_menu, typeof(ADXCommandBarPopup), Strings.GetString("OutlookCall"), "Dial", idx, idx == 0, null) as ADXCommandBarPopup;
                 // Ten slots per popup. A contact offers at most eight numbers, and LoadCM hides
                 // the slots it does not fill.
                 for (int i = 0; i < 10; i++)

@@ -129,10 +129,9 @@ namespace CygnusAddIn
                 }
 
                 // set up to find assemblies
-                System.AppDomain d = AppDomain.CurrentDomain;
 				// ResolveAssembly is consulted only for assembly loads that normal probing fails
 				// to satisfy.
-				d.AssemblyResolve += new ResolveEventHandler(ResolveAssembly);
+				AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(ResolveAssembly);
 
                 // Log any messages from initialization
                 Log("AddinInitialize on thread " + System.Threading.Thread.CurrentThread.ManagedThreadId.ToString());
