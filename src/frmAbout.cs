@@ -89,9 +89,9 @@ namespace CygnusAddIn
 				// A failure here is only logged, and the bare version is shown.
 				LogUtil.Log("frmAbout.Setup error reading assembly info: {0}", ex.Message);
 			}
-			string sVersion1 = Constants.Strings.Format(Constants.Strings.GetString("Version"), sVersion);
+			string sVersionLine = Constants.Strings.Format(Constants.Strings.GetString("Version"), sVersion);
 			string sCopyright = Constants.Strings.GetString("COPYRIGHT");
-			lblAbout.Text = sVersion1 + "\n" + sCopyright;
+			lblAbout.Text = sVersionLine + "\n" + sCopyright;
 			if (licInfo != null && licInfo.Length > 0)
 			{
 				lblAbout.Text = lblAbout.Text + "\n" + licInfo;
