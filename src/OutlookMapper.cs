@@ -234,7 +234,7 @@ namespace CygnusAddIn
                     // Start searching for matching folders at the topmost level.
                     // We'll traverse down until we find the element leaf node, or until
                     // a match fails
-                    bool b = false;
+                    bool folderSet = false;
                     int level = 0;
                     Outlook.Folders current = oNS.Folders;
 
@@ -242,7 +242,7 @@ namespace CygnusAddIn
                     // level's folders and then descends. The loop ends on the first contacts
                     // folder whose full path matches, on a missing element, or when the elements
                     // run out.
-                    while (!b)
+                    while (!folderSet)
                     {
                         Outlook.MAPIFolder found = null;
                         LogUtil.Log("Match folder name " + elements[level]);
@@ -274,7 +274,7 @@ namespace CygnusAddIn
                                 m_contactPath = fullPath;
                                 LogUtil.Log("Outlook Search Folder = " + fullPath);
                                 oItems = oContacts.Items;
-                                b = true;
+                                folderSet = true;
                                 break;
                             }
                         }
@@ -290,7 +290,7 @@ namespace CygnusAddIn
                     }
 
                     // When nothing matched, oContacts and oItems keep their earlier values.
-                    if (!b)
+                    if (!folderSet)
                     {
                         LogUtil.Log("Unable to set contact folder");
                     }
