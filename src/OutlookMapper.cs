@@ -226,10 +226,7 @@ namespace CygnusAddIn
                     string toMatch = fullPath.Substring(2);
 
                     // Split path elements into an array
-                    string checkPath = toMatch;
-                    string[] elements = checkPath.Split(new char[] { '\\' });
-
-                    int count = elements.Length;
+                    string[] elements = toMatch.Split(new char[] { '\\' });
 
                     // Start searching for matching folders at the topmost level.
                     // We'll traverse down until we find the element leaf node, or until
