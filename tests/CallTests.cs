@@ -253,11 +253,11 @@ namespace CygnusAddIn.Tests
         /// <summary>Waits for the calls, then for the add-in to have their features (its mask as the device's).</summary>
         static void Expect(AddinFixture f, string calls)
         {
-            AddinFixture.WaitFor(() => Calls(f) == calls, 5);
+            AddinFixture.WaitFor(() => Calls(f) == calls);
             Assert.Equal(calls, Calls(f));
             object client = f.Field<object>("m_client");
             Assert.True(AddinFixture.WaitFor(() => (TelephonyFeatures)AddinFixture.Field(client, "m_curMask")
-                == ((RPCtiDevice)AddinFixture.Field(client, "m_device")).FeatureMask, 5), "the add-in missed the call events");
+                == ((RPCtiDevice)AddinFixture.Field(client, "m_device")).FeatureMask), "the add-in missed the call events");
         }
 
         static ContactItem NewContact(AddinFixture f, string first, string last)
@@ -301,7 +301,7 @@ namespace CygnusAddIn.Tests
         /// <summary>Presses the button of the transfer or conference window once it is enabled.</summary>
         static void Press(AddinFixture f, string panel, string button)
         {
-            Assert.True(AddinFixture.WaitFor(() => f.Host.Invoke(() => PanelButton(f, panel, button).Enabled), 5), button + " stays disabled");
+            Assert.True(AddinFixture.WaitFor(() => f.Host.Invoke(() => PanelButton(f, panel, button).Enabled)), button + " stays disabled");
             f.Host.Invoke(() => PanelButton(f, panel, button).PerformClick());
         }
 
